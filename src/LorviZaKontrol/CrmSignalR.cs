@@ -1,13 +1,13 @@
 using System;
-using SignalR.Client;
-using SignalR.Client.Hubs;
+using Microsoft.AspNet.SignalR.Client;
+using Microsoft.AspNet.SignalR.Client.Hubs;
 using System.Threading;
 using System.Web.Script.Serialization;
 using System.IO;
 using System.ComponentModel;
 namespace Pump.Otomasyon.Servis {
 	public static class CrmSignalR {
-		public static HubConnection hubConnectionCrmMessage = new HubConnection("http://203.0.113.10:3336/");
+		public static HubConnection hubConnectionCrmMessage = new HubConnection(Properties.Settings.Default.CrmHubAdresi);
 		public static IHubProxy serverHub = new HubProxy(hubConnectionCrmMessage, "DravidorNotificationHub");
 		public static string DistributorId { get; set; }
 		public static string StationId { get; set; }
@@ -29,7 +29,7 @@ namespace Pump.Otomasyon.Servis {
 		internal static void CrmBildirim() {
 			try {
 				if (hubConnectionCrmMessage.State == ConnectionState.Disconnected) {
-					serverHub = hubConnectionCrmMessage.CreateProxy("DravidorNotificationHub");
+					serverHub = hubConnectionCrmMessage.CreateHubProxy("DravidorNotificationHub");
 					serverHub.On<dynamic>("flush", message => {
 						DegerYaz(message);
 					});

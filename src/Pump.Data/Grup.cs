@@ -83,7 +83,7 @@ namespace Pump.Otomasyon.Servis
 
         public List<Grup> GrupSil(int GrupID)
         {
-            DBLocal.ExecuteStoredPrecodure("Delete from Gruplar where Gruplar.GrupID='" + GrupID + "'");
+            DBLocal.MyScalar("Delete from Gruplar where Gruplar.GrupID='" + GrupID + "'");
 
             return GrupListesi();
         }

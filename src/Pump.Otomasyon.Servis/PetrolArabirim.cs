@@ -113,7 +113,7 @@ namespace Pump.Otomasyon.Servis
             DataTable dtBtS=DBLocal.GetDataTable("Select TabancaSayisi from Beyin where BeyinArabirimID='"+aID+"'");
             foreach(DataRow drTabanca in dtBtS.Rows)
             {
-                beyinTabancaSayisi += ((int)drTabanca.ItemArray[0]);
+                beyinTabancaSayisi += Convert.ToInt32(drTabanca.ItemArray[0]);
             }
             AbuBeyinTabanca[0] = Convert.ToInt32(beyinSayisi);
             AbuBeyinTabanca[1] = beyinTabancaSayisi;

@@ -82,7 +82,7 @@ namespace Pump.Otomasyon.Servis
         public void ServisEkle(string ServisAdi, string Konu, string YetkiliKodu)
         {
             string sqlKomut = "";
-            sqlKomut += "insert into ServisBildirimTarihi,ServisTurID,TuketiciSikayeti,HddDetayi,CariID,YapilanIslem,Kontrol)";
+            sqlKomut += "insert into Servisler (ServisAdi,YetkiliKodu,Konu,BayiID,Tarih)";
             sqlKomut += "values('" + SqlMetin(ServisAdi) + "','" + SqlMetin(YetkiliKodu) + "','" + SqlMetin(Konu) + "',";
             sqlKomut += "(select BayiID from BayiBilgisi),convert(date,'" + DateTime.Today.ToShortDateString() + "',103))";
             SqlConnection baglan = new SqlConnection(DBLocal.SqlConnStringOlustur());

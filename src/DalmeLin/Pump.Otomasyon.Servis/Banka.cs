@@ -90,7 +90,7 @@ namespace Pump.Otomasyon.Servis
         public DataTable NodesFromID(Guid CariID)
         {
             SqlParameter[] prm ={
-                                   DBLocal.CreateParameter("@BankaID", SqlDbType.UniqueIdentifier, BankaID),
+                                   DBLocal.CreateParameter("@BankaID", SqlDbType.UniqueIdentifier, CariID),
                                };
             DataTable dt = DBLocal.GetDataTableByStoredProcedure("BankaKodList", prm);
             return dt;

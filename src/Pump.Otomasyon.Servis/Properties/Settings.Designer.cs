@@ -12,5 +12,14 @@ namespace Pump.Otomasyon.Servis.Properties {
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://203.0.113.10:3336/")]
+        public string CrmHubAdresi {
+            get {
+                return ((string)(this["CrmHubAdresi"]));
+            }
+        }
     }
 }

@@ -195,7 +195,7 @@ namespace Pump.Otomasyon.Servis
                                       DBLocal.CreateParameter("@Yukseklik",SqlDbType.Decimal,Convert.ToDecimal(kalibrepple[i].ToString().Split(' ')[0])),
                                       DBLocal.CreateParameter("@Litre",SqlDbType.Decimal,Convert.ToDecimal(kalibrepple[i].ToString().Split(' ')[2]))
                                       };
-                DBLocal.SQLCalistir("insert into KalibrasyonTablosu (PropID,Yukseklik,Litre,Aktif) values(@PropID,@Yukseklik,@Litre,1)", par);
+                DBLocal.SQLCalistir("insert into KalibrasyonTablosu (PropAdres,Yukseklik,Litre,Aktif) values(@PropID,@Yukseklik,@Litre,1)", par);
             }
             return kalibrepple;
         }
@@ -491,10 +491,10 @@ namespace Pump.Otomasyon.Servis
             decimal yukseklik = 0;
             for (int i = 0; i < seviye.Length; i++)
             {
-                SqlParameter[] par = {{DBLocal.CreateParameter("@PropAdres",SqlDbType.NVarChar,adres)},
-                                      {DBLocal.CreateParameter("@Yukseklik",SqlDbType.Decimal,yukseklik)},
-                                      {DBLocal.CreateParameter("@Litre",SqlDbType.Decimal,seviye[i])},
-                                      {DBLocal.CreateParameter("@Aktif",SqlDbType.TinyInt,0)}                                  
+                SqlParameter[] par = {DBLocal.CreateParameter("@PropAdres",SqlDbType.NVarChar,adres),
+                                      DBLocal.CreateParameter("@Yukseklik",SqlDbType.Decimal,yukseklik),
+                                      DBLocal.CreateParameter("@Litre",SqlDbType.Decimal,seviye[i]),
+                                      DBLocal.CreateParameter("@Aktif",SqlDbType.TinyInt,0)                                  
                                         };
                 DBLocal.SQLCalistir("Insert into KalibrasyonTablosu (PropAdres,Yukseklik,Litre,Aktif) values(@PropAdres,@Yukseklik,@Litre,@Aktif)", par);
                 yukseklik += 10;
@@ -516,10 +516,10 @@ namespace Pump.Otomasyon.Servis
             DataTable tbl = new DataTable();
             tbl = DBLocal.MyReader("Select * From KalibrasyonTablosu where PropAdres='" + SqlMetni(adres) + "' and Yukseklik=" + Convert.ToInt32(yukseklik) + "");
 
-            SqlParameter[] par = {{DBLocal.CreateParameter("@PropAdres",SqlDbType.NVarChar,adres)},
-                                  {DBLocal.CreateParameter("@Yukseklik",SqlDbType.Decimal,yukseklik)},
-                                  {DBLocal.CreateParameter("@Litre",SqlDbType.Decimal,litre)},
-                                    {DBLocal.CreateParameter("@Aktif",SqlDbType.TinyInt,1)}                                        
+            SqlParameter[] par = {DBLocal.CreateParameter("@PropAdres",SqlDbType.NVarChar,adres),
+                                  DBLocal.CreateParameter("@Yukseklik",SqlDbType.Decimal,yukseklik),
+                                  DBLocal.CreateParameter("@Litre",SqlDbType.Decimal,litre),
+                                    DBLocal.CreateParameter("@Aktif",SqlDbType.TinyInt,1)                                        
                                     };
             if (tbl.Rows.Count > 0)
             {
@@ -536,10 +536,10 @@ namespace Pump.Otomasyon.Servis
             DataTable tbl = new DataTable();
             tbl = DBLocal.MyReader("Select * From KalibrasyonTablosu where PropAdres='" + SqlMetni(adres) + "'");
             SqlParameter[] par = { 
-                                        {DBLocal.CreateParameter("@PropAdres",SqlDbType.NVarChar,tbl.Rows[0]["PropAdres"].ToString())},
-                                        {DBLocal.CreateParameter("@Yukseklik",SqlDbType.Decimal,tbl.Rows[0]["Yukseklik"].ToString())},
-                                        {DBLocal.CreateParameter("@Litre",SqlDbType.Decimal,tbl.Rows[0]["Litre"].ToString())},                                        
-                                        {DBLocal.CreateParameter("@Aktif",SqlDbType.TinyInt,aktif)}  
+                                        DBLocal.CreateParameter("@PropAdres",SqlDbType.NVarChar,tbl.Rows[0]["PropAdres"].ToString()),
+                                        DBLocal.CreateParameter("@Yukseklik",SqlDbType.Decimal,tbl.Rows[0]["Yukseklik"].ToString()),
+                                        DBLocal.CreateParameter("@Litre",SqlDbType.Decimal,tbl.Rows[0]["Litre"].ToString()),                                        
+                                        DBLocal.CreateParameter("@Aktif",SqlDbType.TinyInt,aktif)  
                                     };
             DBLocal.SQLCalistir("Update KalibrasyonTablosu Set Aktif=@Aktif where PropAdres=@PropAdres ", par);
         }
@@ -551,8 +551,8 @@ namespace Pump.Otomasyon.Servis
         public void EslesmeKaydet(Guid HareketID, Guid BelgeID)
         {
             SqlParameter[] par = {
-                                        {DBLocal.CreateParameter("@BelgeID",SqlDbType.UniqueIdentifier,BelgeID)},
-                                        {DBLocal.CreateParameter("@HareketID",SqlDbType.UniqueIdentifier,HareketID)}
+                                        DBLocal.CreateParameter("@BelgeID",SqlDbType.UniqueIdentifier,BelgeID),
+                                        DBLocal.CreateParameter("@HareketID",SqlDbType.UniqueIdentifier,HareketID)
                                    };
             if (DBLocal.SQLCalistir("Update TankHareketleri set BelgeID=@BelgeID,HareketTipi=5 where HareketID=@HareketID", par) == 0)
                 MessageBox.Show("Eşleştirme İşleminde Hata Oluştu", "Eşleştirme İşlemleri", MessageBoxButtons.OK, MessageBoxIcon.Error);
