@@ -1,5 +1,9 @@
 using System.Globalization;
 using System.Threading;
+using Xunit;
+
+// Every test shares the stand-in's one database and the station's open shift: run them one at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Pump.Otomasyon.Servis.Tests
 {
