@@ -320,7 +320,61 @@ public class Motor
             cikti.Append(metin);
         }
         if (limit != null) cikti.Append(" LIMIT ").Append(limit);
-        return cikti.ToString();
+        return OrderByNitele(CastCevir(cikti.ToString()));
+    }
+
+    // SQL Server binds an unqualified ORDER BY name to the select list's column of that name
+    static string OrderByNitele(string s)
+    {
+        Match sec = Regex.Match(s, @"^\s*SELECT\s+(DISTINCT\s+)?", RegexOptions.IgnoreCase);
+        MatchCollection siralar = Regex.Matches(s, @"\bORDER\s+BY\b", RegexOptions.IgnoreCase);
+        if (!sec.Success || siralar.Count == 0) return s;
+        int derinlik = 0, from = -1;
+        for (int i = sec.Length; i < s.Length && from < 0; i++)
+        {
+            if (s[i] == '(') derinlik++;
+            else if (s[i] == ')') derinlik--;
+            else if (derinlik == 0 && Regex.IsMatch(s.Substring(i, Math.Min(6, s.Length - i)), @"^\sFROM\s", RegexOptions.IgnoreCase)) from = i;
+        }
+        Match sira = siralar[siralar.Count - 1];
+        if (from < 0 || sira.Index < from || s.Substring(0, sira.Index).Count(c => c == '(') != s.Substring(0, sira.Index).Count(c => c == ')')) return s;
+        var adlar = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        foreach (string oge in VirgulBol(s.Substring(sec.Length, from - sec.Length)))
+        {
+            Match m = Regex.Match(oge.Trim(), @"^\w+\.(\w+)$");
+            if (m.Success) adlar[m.Groups[1].Value] = adlar.ContainsKey(m.Groups[1].Value) ? null : m.Value;
+        }
+        string sonrasi = Regex.Replace(s.Substring(sira.Index + sira.Length), @"(?<![\w.\]'])(\w+)(?![\w.'])",
+            m => adlar.TryGetValue(m.Value, out string nitelikli) && nitelikli != null ? nitelikli : m.Value);
+        return s.Substring(0, sira.Index + sira.Length) + sonrasi;
+    }
+
+    // CAST(x AS DECIMAL(p,s)) rounds to s places, as SQL Server does
+    static string CastCevir(string s)
+    {
+        int ara = 0;
+        while (true)
+        {
+            Match m = Regex.Match(s.Substring(ara), @"\bCAST\s*\(", RegexOptions.IgnoreCase);
+            if (!m.Success) return s;
+            int bas = ara + m.Index + m.Length, son = bas, derinlik = 1, asYeri = -1;
+            for (; son < s.Length && derinlik > 0; son++)
+            {
+                char c = s[son];
+                if (c == '\'') son = LiteralSonu(s, son) - 1;
+                else if (c == '(') derinlik++;
+                else if (c == ')') derinlik--;
+                else if (derinlik == 1 && char.IsWhiteSpace(c) && son + 3 < s.Length && string.Compare(s, son + 1, "AS", 0, 2, true) == 0
+                         && char.IsWhiteSpace(s[son + 3])) asYeri = son;
+            }
+            if (derinlik > 0 || asYeri < 0) { ara = bas; continue; }
+            string ifade = CastCevir(s.Substring(bas, asYeri - bas));
+            string tip = s.Substring(asYeri + 3, son - 1 - (asYeri + 3)).Trim();
+            Match d = Regex.Match(tip, @"^(DECIMAL|NUMERIC)\s*\(\s*\d+\s*,\s*(\d+)\s*\)$", RegexOptions.IgnoreCase);
+            string yeni = d.Success ? $"ROUND(CAST({ifade} AS REAL), {d.Groups[2].Value})" : $"CAST({ifade} AS {tip})";
+            s = s.Substring(0, ara + m.Index) + yeni + s.Substring(son);
+            ara += m.Index + yeni.Length;
+        }
     }
 
     static readonly string[] TarihBicimleri =
