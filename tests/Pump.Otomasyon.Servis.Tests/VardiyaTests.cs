@@ -146,9 +146,9 @@ namespace Pump.Otomasyon.Servis.Tests
             Vardiya v = new Vardiya();
             Guid pompaSatislari = v.VardiyaCariID();
             Guid personel = Personel("P-T1", "Ali Pompacı");
-            Guid musteri = new Cari().CariID;
-            new Cari().CariEkle(new Cari { CariID = musteri, CariKodu = "M-T1", CariAdi = "Müşteri Ltd", CariTipID = 2, Aktif = true });
-            musteri = (Guid)new Cari().CariData().Select("CariKodu='M-T1'")[0]["CariID"];
+            Cari c = new Cari();
+            c.CariEkle(new Cari { CariKodu = "M-T1", CariAdi = "Müşteri Ltd", CariTipID = 2, Aktif = true });
+            Guid musteri = c.CariID;
             Kasa kasa = new Kasa();
             kasa.KasaKaydet(new Kasa { KasaKodu = "K-T1", KasaAdi = "Merkez Kasa" });
             Guid pos = new Guid("8344961d-11fc-4fa8-a78f-190e32ccedd6");
@@ -176,7 +176,6 @@ namespace Pump.Otomasyon.Servis.Tests
             Assert.Equal(300m, v.ToplamTeslimat(vHID, (byte)s.HareketTipIDFromHareket("Tahsilat", "Visa")));
             Assert.Equal(200m, v.ToplamTeslimat(vHID, (byte)s.HareketTipIDFromHareket("Veresiye", "Borç")));
             Assert.Equal(0m, v.ToplamTeslimat(vHID, 99));
-            Assert.Equal(Guid.Empty, new Cari().CariListFromKey(musteri) == null ? Guid.Empty : Guid.Empty);
         }
 
         [Fact]
@@ -235,7 +234,6 @@ namespace Pump.Otomasyon.Servis.Tests
         public void VeresiyeFisleri()
         {
             Guid vHID = Veri.YeniVardiya();
-            Guid musteri = new Cari().CariID;
             Cari c = new Cari();
             c.CariEkle(new Cari { CariKodu = "M-T3", CariAdi = "Nakliyat A.Ş.", CariTipID = 2, Aktif = true });
             Veresiye v = new Veresiye();
@@ -323,12 +321,6 @@ namespace Pump.Otomasyon.Servis.Tests
             Veri.Calistir("Insert into IrsaliyeFatura (BelgeID,BelgeSeri,BelgeNo,BelgeTarihi,CariID,BelgeFiiliTarihi,BelgeTurID,BelgeTipID) values (@p0,'A',@p1,@p2,@p3,@p2,8,2)", belge, no, tarih, cari);
             Veri.Calistir("Insert into StokHareketleri (StokHareketID,BelgeID,StokKartID,YakitKodu,Miktar) values (@p0,@p1,@p2,@p3,@p4)", Guid.NewGuid(), belge, yakit, (int)yakitKodu, miktar);
             return belge;
-        }
-
-        static decimal Kalan(Guid belge)
-        {
-            return new IrsaliyeFatura().IrsaliyeFaturaAcikListe().Any(i => i.BelgeID == belge)
-                ? 1 : 0;
         }
 
         [Fact]
