@@ -14,6 +14,7 @@ namespace Pump.Otomasyon.Servis.Tests
         {
             Thread.CurrentThread.CurrentCulture = new CultureInfo("tr-TR");
             Thread.CurrentThread.CurrentUICulture = new CultureInfo("tr-TR");
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("tr-TR");
         }
     }
 }

@@ -326,49 +326,49 @@ namespace Pump.Otomasyon.Servis.Tests
         [Fact]
         public void TankDolumlariIrsaliyeyleEslesir()
         {
-            Istasyon ist = new Istasyon(51, 251, null, 1);
+            Istasyon ist = new Istasyon(51, 251, null, 4);
             Veri.YeniVardiya();
             string tank = ist.TankID.ToString();
-            Guid w1 = Irsaliye("W51-1", DateTime.Today, 1, 5000), w2 = Irsaliye("W51-2", DateTime.Today.AddDays(-1), 1, 3000);
+            Guid w1 = Irsaliye("W51-1", DateTime.Today, 4, 5000), w2 = Irsaliye("W51-2", DateTime.Today.AddDays(-1), 4, 3000);
             PetrolTank pt = new PetrolTank();
 
             // dolum baslangici, bitis endeksiyle dolum; sonra elle eslestirme
             Assert.False(pt.DolumKontrol(tank));
-            pt.TankHareketKaydet(tank, 1, 5000, 100);
+            pt.TankHareketKaydet(tank, 4, 5000, 100);
             Assert.True(pt.DolumKontrol(tank));
-            pt.TankDolumUpdate(tank, 1, 8000, 5);
+            pt.TankDolumUpdate(tank, 4, 8000, 5);
             Assert.False(pt.DolumKontrol(tank));
-            DataRow dolum = pt.EslesmeyenTankDolumlari(1, DateTime.Today.ToShortDateString()).Select("TankAdi='Tank 51'").Single();
+            DataRow dolum = pt.EslesmeyenTankDolumlari(4, DateTime.Today.ToShortDateString()).Select("TankAdi='Tank 51'").Single();
             Assert.Equal(3000m, dolum["YakitMiktari"]);
             Guid hareket = (Guid)dolum["HareketID"];
             Assert.Single(Kutular.Cevapla(System.Windows.Forms.DialogResult.OK, () => pt.EslesmeKaydet(hareket, w1)));
-            Assert.Empty(pt.EslesmeyenTankDolumlari(1, DateTime.Today.ToShortDateString()).Select("TankAdi='Tank 51'"));
+            Assert.Empty(pt.EslesmeyenTankDolumlari(4, DateTime.Today.ToShortDateString()).Select("TankAdi='Tank 51'"));
             Assert.Contains("W51-1", pt.IrsaliyeFaturaAcik());
 
             // irsaliyesi bilinen dolum: kalan 2000 litre kapanir
-            pt.TankHareketKaydet(tank, 1, 2000, 100, w1.ToString());
-            pt.TankDolumUpdate(tank, 1, 4000, 5, w1.ToString());
+            pt.TankHareketKaydet(tank, 4, 2000, 100, w1.ToString());
+            pt.TankDolumUpdate(tank, 4, 4000, 5, w1.ToString());
             Assert.DoesNotContain("W51-1", pt.IrsaliyeFaturaAcik());
             Assert.Contains("W51-2", pt.IrsaliyeFaturaAcik());
 
             // irsaliyeyi kendisi bulan dolum
-            pt.TankHareketKaydet(tank, 1, 1000, 100);
-            pt.TankDolumUpdate(tank, 1, 5);
+            pt.TankHareketKaydet(tank, 4, 1000, 100);
+            pt.TankDolumUpdate(tank, 4, 5);
             Assert.Equal(2, Convert.ToInt32(Veri.Deger("Select count(*) from KapatanBelgeler where BelgeID='" + w1 + "'")));
             Assert.Equal(1, Convert.ToInt32(Veri.Deger("Select count(*) from KapatanBelgeler where BelgeID='" + w2 + "'")));
 
             // eslesmeyen dolumu irsaliyeye baglama
-            new TankHareketleri().TankHareketKaydet(tank, 1, 2000, 5);
-            Guid son = (Guid)pt.EslesmeyenTankDolumlari(1, DateTime.Today.ToShortDateString()).Select("TankAdi='Tank 51'").Single()["HareketID"];
+            new TankHareketleri().TankHareketKaydet(tank, 4, 2000, 5);
+            Guid son = (Guid)pt.EslesmeyenTankDolumlari(4, DateTime.Today.ToShortDateString()).Select("TankAdi='Tank 51'").Single()["HareketID"];
             pt.TankDolumUpdate(son.ToString(), w2.ToString());
             Assert.DoesNotContain("W51-2", pt.IrsaliyeFaturaAcik());
-            Assert.Empty(pt.EslesmeyenTankDolumlari(1, DateTime.Today.ToShortDateString()).Select("TankAdi='Tank 51'"));
+            Assert.Empty(pt.EslesmeyenTankDolumlari(4, DateTime.Today.ToShortDateString()).Select("TankAdi='Tank 51'"));
 
-            Guid w3 = Irsaliye("W51-3", DateTime.Today, 1, 1000);
+            Guid w3 = Irsaliye("W51-3", DateTime.Today, 4, 1000);
             DataRow[] liste = pt.IrsaliyeFaturaListe().Select("BelgeNo like 'W51-%'");
             Assert.Equal(3, liste.Length);
-            Assert.Equal(new[] { "W51-3" }, pt.IrsaliyeFaturaListe(1).Select("BelgeNo like 'W51-%'").Select(r => r["BelgeNo"].ToString()));
-            Assert.Empty(pt.IrsaliyeFaturaListe(2).Select("BelgeNo like 'W51-%'"));
+            Assert.Equal(new[] { "W51-3" }, pt.IrsaliyeFaturaListe(4).Select("BelgeNo like 'W51-%'").Select(r => r["BelgeNo"].ToString()));
+            Assert.Empty(pt.IrsaliyeFaturaListe(1).Select("BelgeNo like 'W51-%'"));
             Assert.Contains(new IrsaliyeFatura().IrsaliyeFaturaAcikListe(), i => i.BelgeID == w3);
         }
     }
