@@ -6,8 +6,11 @@ set -u
 cd "$(dirname "$0")/.."
 root=$(pwd)
 SQL_PORT=14330
+CRM_PORT=38336
 
 dotnet build stubs/SqlServer -c Release -nologo -v q || exit 1
+dotnet build stubs/CrmHub -c Release -nologo -v q || exit 1
+cc -O2 -o stubs/OtmUpdate/OtmUpdate stubs/OtmUpdate/OtmUpdate.c || exit 1
 dotnet build tests/Pump.Otomasyon.Servis.Tests -nologo -v q || exit 1
 
 pids=()
@@ -22,9 +25,14 @@ fi
 
 dotnet stubs/SqlServer/bin/Release/net10.0/SqlServer.dll $SQL_PORT db/PumpOtomasyon.sql &
 pids+=($!)
-for i in $(seq 1 100); do
-  (exec 3<>/dev/tcp/127.0.0.1/$SQL_PORT) 2>/dev/null && break
-  sleep 0.2
+export CRM_HUB_KAYIT="$root/stubs/CrmHub/bin/hub-calls.log" OTM_UPDATE="$root/stubs/OtmUpdate/OtmUpdate"
+dotnet stubs/CrmHub/bin/Release/net10.0/CrmHub.dll $CRM_PORT "$CRM_HUB_KAYIT" &
+pids+=($!)
+for port in $SQL_PORT $CRM_PORT; do
+  for i in $(seq 1 100); do
+    (exec 3<>/dev/tcp/127.0.0.1/$port) 2>/dev/null && break
+    sleep 0.2
+  done
 done
 
 export LANG=tr_TR.UTF-8 LC_ALL=tr_TR.UTF-8 DOTNET_CLI_UI_LANGUAGE=en-US VSLANG=1033

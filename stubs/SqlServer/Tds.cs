@@ -402,8 +402,12 @@ public class TdsOturum
         {
             Byte(0x81);
             UShort((ushort)kolonlar.Length);
-            foreach (Kolon k in kolonlar)
+            uzun = new bool[kolonlar.Length];
+            for (int i = 0; i < kolonlar.Length; i++)
+                uzun[i] = kolonlar[i].Tur == Tur.String && satirlar.Any(s => s[i] is string m && m.Length > 4000);
+            for (int n = 0; n < kolonlar.Length; n++)
             {
+                Kolon k = kolonlar[n];
                 Int(0);
                 UShort(0x0001);
                 switch (k.Tur)
@@ -419,15 +423,31 @@ public class TdsOturum
                     case Tur.Float: Byte(0x6D); Byte(4); break;
                     case Tur.DateTime: Byte(0x6F); Byte(8); break;
                     case Tur.Time: Byte(0x29); Byte(7); break;
-                    default: Byte(0xE7); UShort(8000); Bytes(Harmanlama); break;
+                    default: Byte(0xE7); UShort(uzun[n] ? (ushort)0xFFFF : (ushort)8000); Bytes(Harmanlama); break;
                 }
                 BVarChar(k.Ad);
             }
             foreach (object[] satir in satirlar)
             {
                 Byte(0xD1);
-                for (int i = 0; i < kolonlar.Length; i++) Deger(kolonlar[i], satir[i]);
+                for (int i = 0; i < kolonlar.Length; i++)
+                {
+                    if (uzun[i]) Plp((string)satir[i]);
+                    else Deger(kolonlar[i], satir[i]);
+                }
             }
+        }
+
+        bool[] uzun;
+
+        // NVARCHAR(MAX) value: total length, one chunk, terminator
+        void Plp(string s)
+        {
+            if (s == null) { Long(-1); return; }
+            byte[] b = Encoding.Unicode.GetBytes(s);
+            Long(b.Length);
+            if (b.Length > 0) { Int(b.Length); Bytes(b); }
+            Int(0);
         }
 
         void Deger(Kolon k, object v)
@@ -436,7 +456,6 @@ public class TdsOturum
             {
                 if (v == null) { UShort(0xFFFF); return; }
                 string s = (string)v;
-                if (s.Length > 4000) s = s.Substring(0, 4000);
                 UShort((ushort)(s.Length * 2));
                 Bytes(Encoding.Unicode.GetBytes(s));
                 return;
