@@ -12,6 +12,7 @@ dotnet build stubs/SqlServer -c Release -nologo -v q || exit 1
 dotnet build stubs/CrmHub -c Release -nologo -v q || exit 1
 cc -O2 -o stubs/OtmUpdate/OtmUpdate stubs/OtmUpdate/OtmUpdate.c || exit 1
 dotnet build tests/Pump.Otomasyon.Servis.Tests -nologo -v q || exit 1
+dotnet build examples/Ornek -nologo -v q || exit 1
 
 pids=()
 stop() { for p in "${pids[@]}"; do kill "$p" 2>/dev/null; done; }
