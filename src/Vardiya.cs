@@ -437,7 +437,7 @@ namespace Pump.Otomasyon.Servis
                             break;
                         }
                     }
-                    else
+                    else if (i + 1 == dt.Rows.Count)
                     {
                         VardiyaOlustur(dt.Rows[0]["VardiyaKodu"].ToString()); // o an 99 açık olarak kalmıs
 
@@ -479,7 +479,7 @@ namespace Pump.Otomasyon.Servis
                             break;
                         }
                     }
-                    else
+                    else if (i + 1 == dt.Rows.Count)
                         return dt.Rows[0]["VardiyaKodu"].ToString(); // o an 99 açık olarak kalmıs
                 }
 

@@ -31,9 +31,10 @@ namespace Pump.Otomasyon.Servis.Tests
         public void VardiyaDongusu()
         {
             Vardiya v = new Vardiya();
-            Guid sabah = Guid.NewGuid(), aksam = Guid.NewGuid();
+            Guid sabah = Guid.NewGuid(), aksam = Guid.NewGuid(), gece = Guid.NewGuid();
             v.VardiyaTanimla(new Vardiya { VardiyaID = sabah, VardiyaKodu = "01", VardiyaAdi = "Sabah", BaslangicSaati = new TimeSpan(8, 0, 0), BitisSaati = new TimeSpan(16, 0, 0) });
             v.VardiyaTanimla(new Vardiya { VardiyaID = aksam, VardiyaKodu = "02", VardiyaAdi = "Akşam", BaslangicSaati = new TimeSpan(16, 0, 0), BitisSaati = new TimeSpan(0, 0, 0) });
+            v.VardiyaTanimla(new Vardiya { VardiyaID = gece, VardiyaKodu = "03", VardiyaAdi = "Gece", BaslangicSaati = new TimeSpan(0, 0, 0), BitisSaati = new TimeSpan(8, 0, 0) });
             try
             {
                 string bugun = DateTime.Now.ToString("ddMMyy");
@@ -48,7 +49,10 @@ namespace Pump.Otomasyon.Servis.Tests
                 Assert.Equal("02", v.SiradakiVKod("01"));
                 v.VardiyaKapatAc();
                 Assert.Equal("02", v.ReturnAcikVardiyaKod());
-                Assert.Equal("01", v.SiradakiVKod("02"));
+                Assert.Equal("03", v.SiradakiVKod("02"));
+                v.VardiyaKapatAc();
+                Assert.Equal("03", v.ReturnAcikVardiyaKod());
+                Assert.Equal("01", v.SiradakiVKod("03"));
                 v.VardiyaKapatAc();
                 Assert.Equal("01", v.ReturnAcikVardiyaKod());
 
@@ -78,6 +82,7 @@ namespace Pump.Otomasyon.Servis.Tests
             {
                 v.VardiyaSil(sabah);
                 v.VardiyaSil(aksam);
+                v.VardiyaSil(gece);
             }
         }
 
