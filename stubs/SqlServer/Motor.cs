@@ -32,7 +32,6 @@ public class Sonuclar
 
 class Prosedur
 {
-    public string Ad;
     public List<(string Ad, string Varsayilan)> Parametreler = new();
     public List<string> Komutlar = new();
 }
@@ -79,7 +78,6 @@ public class Motor
     static string AdTemizle(string ad)
     {
         ad = ad.Trim();
-        int nokta = ad.LastIndexOf("].", StringComparison.Ordinal);
         if (ad.StartsWith("[dbo].", StringComparison.OrdinalIgnoreCase)) ad = ad.Substring(6);
         else if (ad.StartsWith("dbo.", StringComparison.OrdinalIgnoreCase)) ad = ad.Substring(4);
         return ad.Trim('[', ']');
@@ -123,7 +121,7 @@ public class Motor
 
     void ProsedurTanimla(string ad, string kalan)
     {
-        var p = new Prosedur { Ad = ad };
+        var p = new Prosedur();
         // parameters run up to the AS that stands outside any parentheses
         int derinlik = 0, asYeri = -1;
         for (int i = 0; i < kalan.Length; i++)
