@@ -846,16 +846,19 @@ BEGIN
     WHERE NOT EXISTS (SELECT 1 FROM VardiyaHareketi WHERE VardiyaHID = @VardiyaHID);
 END
 GO
--- The stock of a tank between two shifts: shifts dated from the first shift's day to the second's.
+-- The stock of a tank between two shifts: the first, the second and the shifts opened between them, in the order of
+-- each shift's first tank reading (a station runs several shifts a day, so the shift's date cannot order them).
 -- Opening and closing are the first and last tank readings (type 0); sales are pump sales (1, 14) through
 -- the tank's nozzles; fillings are type 5; village-pump fillings are fuel sent out of the tank (type 3).
 CREATE PROCEDURE VardiyaStokDurumu @VardiyaHID1 UNIQUEIDENTIFIER, @TankID UNIQUEIDENTIFIER, @VardiyaHID2 UNIQUEIDENTIFIER
 AS
 BEGIN
-    WITH Aralik AS (
-        SELECT VardiyaHID FROM VardiyaHareketi
-        WHERE VardiyaHTarih BETWEEN (SELECT VardiyaHTarih FROM VardiyaHareketi WHERE VardiyaHID = @VardiyaHID1)
-                                AND (SELECT VardiyaHTarih FROM VardiyaHareketi WHERE VardiyaHID = @VardiyaHID2)),
+    WITH Sira AS (
+        SELECT VardiyaHID, MIN(Tarih) AS Acilis FROM TankHareketleri WHERE HareketTipi = 0 GROUP BY VardiyaHID),
+    Aralik AS (
+        SELECT VardiyaHID FROM Sira
+        WHERE Acilis BETWEEN (SELECT Acilis FROM Sira WHERE VardiyaHID = @VardiyaHID1) AND (SELECT Acilis FROM Sira WHERE VardiyaHID = @VardiyaHID2)
+        UNION SELECT @VardiyaHID1 UNION SELECT @VardiyaHID2),
     Okuma AS (
         SELECT TankID, Tarih, YakitMiktari FROM TankHareketleri WHERE HareketTipi = 0 AND VardiyaHID IN (SELECT VardiyaHID FROM Aralik))
     SELECT Tank.TankAdi, Yakit.YakitAdi,
@@ -877,10 +880,12 @@ GO
 CREATE PROCEDURE MevcutStokDurumuRapor @VardiyaHID1 UNIQUEIDENTIFIER, @YakitKodu TINYINT, @VardiyaHID2 UNIQUEIDENTIFIER
 AS
 BEGIN
-    WITH Aralik AS (
-        SELECT VardiyaHID FROM VardiyaHareketi
-        WHERE VardiyaHTarih BETWEEN (SELECT VardiyaHTarih FROM VardiyaHareketi WHERE VardiyaHID = @VardiyaHID1)
-                                AND (SELECT VardiyaHTarih FROM VardiyaHareketi WHERE VardiyaHID = @VardiyaHID2)),
+    WITH Sira AS (
+        SELECT VardiyaHID, MIN(Tarih) AS Acilis FROM TankHareketleri WHERE HareketTipi = 0 GROUP BY VardiyaHID),
+    Aralik AS (
+        SELECT VardiyaHID FROM Sira
+        WHERE Acilis BETWEEN (SELECT Acilis FROM Sira WHERE VardiyaHID = @VardiyaHID1) AND (SELECT Acilis FROM Sira WHERE VardiyaHID = @VardiyaHID2)
+        UNION SELECT @VardiyaHID1 UNION SELECT @VardiyaHID2),
     Okuma AS (
         SELECT TankHareketleri.TankID, Tank.YakitKodu, TankHareketleri.Tarih, TankHareketleri.YakitMiktari
         FROM TankHareketleri INNER JOIN Tank ON Tank.TankID = TankHareketleri.TankID

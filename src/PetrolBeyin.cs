@@ -162,7 +162,7 @@ namespace Pump.Otomasyon.Servis
         }
         public byte[] BeyinTabancaSayisi(byte bsay, byte tsay)
         {
-            byte[] result = new byte[6];
+            byte[] result = new byte[7];
             result[0] = 111;
             if (bsay < 7 && tsay < 31)
             {

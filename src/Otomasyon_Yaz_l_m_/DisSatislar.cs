@@ -168,7 +168,7 @@ namespace Pump.Otomasyon.Servis
         public DataTable DisSatisKalemleriGetir(string BelgeID)
         {
             DataBaseConnection DBLocal = new DataBaseConnection();
-            DataTable dt = DBLocal.MyReader("select HareketID,YakitHareketleri.BelgeID,YakitHareketleri.YakitKodu,Yakit.YakitAdi,YakitMiktari,yakithareketleri.YakitBirimFiyati,StokHareketleri.IskontoTutar,StokHareketleri.IskontoOran,StokHareketleri.Kesafet,StokHareketleri.KesafetTutar,Stokhareketleri.Tutar from YakitHareketleri inner join Yakit on Yakit.YakitKodu=YakitHareketleri.YakitKodu join StokHareketleri on StokHareketID in(select kapatanbelgeler.BelgeID from KapatanBelgeler inner join YakitHareketleri on YakitHareketleri.HareketID=KapatanBelgeler.KapatanID)  where yakithareketleri.BelgeID='" + SqlMetni(BelgeID) + "' order by yakitkodu");
+            DataTable dt = DBLocal.MyReader("select HareketID,YakitHareketleri.BelgeID,YakitHareketleri.YakitKodu,Yakit.YakitAdi,YakitMiktari,yakithareketleri.YakitBirimFiyati,StokHareketleri.IskontoTutar,StokHareketleri.IskontoOran,StokHareketleri.Kesafet,StokHareketleri.KesafetTutar,Stokhareketleri.Tutar from YakitHareketleri inner join Yakit on Yakit.YakitKodu=YakitHareketleri.YakitKodu join StokHareketleri on StokHareketleri.BelgeID in(select kapatanbelgeler.BelgeID from KapatanBelgeler where KapatanBelgeler.KapatanID=YakitHareketleri.HareketID) and StokHareketleri.YakitKodu=YakitHareketleri.YakitKodu  where yakithareketleri.BelgeID='" + SqlMetni(BelgeID) + "' order by yakitkodu");
             return dt;
         }
         public string SatisYapilanIlGetir(string EPDKID)

@@ -74,7 +74,7 @@ namespace Pump.Otomasyon.Servis
                 {
                   
                         string log="\r\nHata- " + DateTime.Now;
-                    log =log+ "Hata Mesajı  :\n" + ex.Message + ex.StackTrace + ex.TargetSite.Name + ex.InnerException + "\n";
+                    log =log+ "Hata Mesajı  :\n" + ex.Message + ex.StackTrace + ex.TargetSite?.Name + ex.InnerException + "\n";
                       File.AppendAllText("ErrorLog.txt",log);  
                     
                 }

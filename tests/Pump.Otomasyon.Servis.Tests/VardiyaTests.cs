@@ -318,6 +318,34 @@ namespace Pump.Otomasyon.Servis.Tests
             Assert.Equal(250m, decimal.Parse(v.VardiyaStokDurum(vHID, vHID).Select("TankAdı='Tank 41'")[0]["KöyPompaDolum"].ToString()));
         }
 
+        [Fact]
+        public void StokRaporlariVardiyaAraligi()
+        {
+            // Ayni gunde iki vardiya: tek vardiya kendi okuma, satis ve dolumlarini; iki vardiya ilk okumadan son okumaya toplami verir
+            Istasyon ist = new Istasyon(42, 242, null, 3);
+            Guid bayi = new Guid(new TeknikServis().bayiID());
+            DateTime gun = DateTime.Today.AddDays(-1);
+            string okuma = "Insert into TankHareketleri (HareketID,BayiID,TankID,Tarih,YakitKodu,YakitMiktari,HareketTipi,VardiyaHID) values (@p0,@p1,@p2,@p3,3,@p4,@p5,@p6)";
+            string satis = "Insert into YakitHareketleri (HareketID,BayiID,Tarih,YakitKodu,YakitMiktari,YakitBirimFiyati,YakitTutar,OdemeTuru,TabancaID,HareketTipi,VardiyaHID) values (@p0,@p1,@p2,3,@p3,21.3,0,1,@p4,1,@p5)";
+            Guid h1 = Veri.YeniVardiya();
+            Veri.Calistir(okuma, Guid.NewGuid(), bayi, ist.TankID, gun.AddHours(6), 9000m, 0, h1);
+            Veri.Calistir(satis, Guid.NewGuid(), bayi, gun.AddHours(7), 40m, ist.TabancaID[0], h1);
+            Veri.Calistir(okuma, Guid.NewGuid(), bayi, ist.TankID, gun.AddHours(13), 8960m, 0, h1);
+            Guid h2 = Veri.YeniVardiya();
+            Veri.Calistir(okuma, Guid.NewGuid(), bayi, ist.TankID, gun.AddHours(14), 8960m, 0, h2);
+            Veri.Calistir(satis, Guid.NewGuid(), bayi, gun.AddHours(15), 60m, ist.TabancaID[1], h2);
+            Veri.Calistir(okuma, Guid.NewGuid(), bayi, ist.TankID, gun.AddHours(16), 5000m, 5, h2);
+            Veri.Calistir(okuma, Guid.NewGuid(), bayi, ist.TankID, gun.AddHours(21), 13900m, 0, h2);
+
+            Vardiya v = new Vardiya();
+            Func<DataRow, int, decimal[]> rakamlar = (r, bas) => r.ItemArray.Skip(bas).Select(d => decimal.Parse(d.ToString())).ToArray();
+            Assert.Equal(new[] { 9000m, 40m, 0m, 8960m, 0m }, rakamlar(v.VardiyaStokDurum(h1, h1).Select("TankAdı='Tank 42'")[0], 2));
+            Assert.Equal(new[] { 8960m, 60m, 5000m, 13900m, 0m }, rakamlar(v.VardiyaStokDurum(h2, h2).Select("TankAdı='Tank 42'")[0], 2));
+            Assert.Equal(new[] { 9000m, 100m, 5000m, 13900m, 0m }, rakamlar(v.VardiyaStokDurum(h1, h2).Select("TankAdı='Tank 42'")[0], 2));
+            Assert.Equal(new[] { 9000m, 40m, 0m, 8960m, 0m }, rakamlar(v.VardiyaMevcutStokDurum(h1, h1).Select("StokAdı='LPG'")[0], 1));
+            Assert.Equal(new[] { 9000m, 100m, 5000m, 13900m, 0m }, rakamlar(v.VardiyaMevcutStokDurum(h1, h2).Select("StokAdı='LPG'")[0], 1));
+        }
+
         static Guid Irsaliye(string no, DateTime tarih, byte yakitKodu, decimal miktar)
         {
             Guid belge = Guid.NewGuid();
