@@ -198,13 +198,14 @@ namespace Pump.Otomasyon.Servis.Tests
             new Kart().updateKart("PK31", personel.ToString(), bayi.ToString(), "", "P", 31, "");
 
             string satis = "Insert into YakitHareketleri (HareketID,BayiID,Tarih,YakitKodu,YakitMiktari,YakitBirimFiyati,YakitTutar,Plaka,PompaciKartNo,MusteriKartNo,OdemeTuru,TabancaID,HareketTipi,VardiyaHID) values (@p0,@p1,@p2,2,@p3,44.75,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11)";
-            Veri.Calistir(satis, Guid.NewGuid(), bayi, DateTime.Now.AddMinutes(-5), 20m, 895m, "06 ABC 06", "PK31", "MK31", 1, ist.TabancaID[0], 1, vHID);
+            DateTime ilk = DateTime.Now.AddMinutes(-5);
+            Veri.Calistir(satis, Guid.NewGuid(), bayi, ilk, 20m, 895m, "06 ABC 06", "PK31", "MK31", 1, ist.TabancaID[0], 1, vHID);
             Veri.Calistir(satis, Guid.NewGuid(), bayi, DateTime.Now, 10m, 447.5m, null, null, null, 2, ist.TabancaID[1], 14, vHID);
 
             YakitHareket yh = new YakitHareket();
             DataTable hareketler = yh.YakitHareketiGetir(vHID);
             Assert.Equal(2, hareketler.Rows.Count);
-            Assert.Equal(DateTime.Now.ToString("dd.MM.yy"), hareketler.Rows[0]["Tarih"]);
+            Assert.Equal(ilk.ToString("dd.MM.yy"), hareketler.Rows[0]["Tarih"]);
             Assert.Matches(@"^\d\d:\d\d:\d\d$", hareketler.Rows[0]["Saat"].ToString());
             Assert.Equal("Veli Pompacı", hareketler.Rows[0]["PersonelAdı"]);
             Assert.Equal(2, yh.YakitHareketiGetir(vHID, true).Rows.Count);
