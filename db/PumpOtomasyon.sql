@@ -1177,7 +1177,7 @@ GO
 CREATE PROCEDURE [IstasyonInsert-UpdatePersonel] @CariID UNIQUEIDENTIFIER, @CariKodu NVARCHAR(50), @CariAdi NVARCHAR(100), @CariYetkili NVARCHAR(100),
     @CariAdres1 NVARCHAR(200), @CariAdres2 NVARCHAR(200), @CariIl NVARCHAR(50), @CariIlce NVARCHAR(50), @CariTelefon1 NVARCHAR(30),
     @CariTelefon2 NVARCHAR(30), @CariTelefon3 NVARCHAR(30), @CariFax NVARCHAR(30), @CariCepTel NVARCHAR(30), @CariVergiDairesi NVARCHAR(50),
-    @CariVergiNo NVARCHAR(20), @CariTipID UNIQUEIDENTIFIER, @CariTipAdi NVARCHAR(50), @SubeID INT = NULL, @SubeNoId INT = NULL,
+    @CariVergiNo NVARCHAR(20), @CariTipID UNIQUEIDENTIFIER, @CariTipAdi NVARCHAR(50), @SubeID INT,
     @BayiLisansNo NVARCHAR(50), @DagiticiLisansNo NVARCHAR(50), @DagiticiAdi NVARCHAR(100), @BayiTipi NVARCHAR(50),
     @BayiLisansBaslangicTarihi DATETIME, @BayiEnlem DECIMAL(18,6), @BayiBoylam DECIMAL(18,6), @BayiTankSayisi INT, @BayiPompaSayisi INT,
     @BayiTankkapasitesi DECIMAL(18,2), @OlusturulmaTarihi DATETIME, @OlusturanKullaniciKodu NVARCHAR(50), @OlusturanKullaniciAdi NVARCHAR(100),
@@ -1187,7 +1187,7 @@ BEGIN
     UPDATE IstasyonCariler SET CariKodu = @CariKodu, CariAdi = @CariAdi, CariYetkili = @CariYetkili, CariAdres1 = @CariAdres1,
         CariAdres2 = @CariAdres2, CariIl = @CariIl, CariIlce = @CariIlce, CariTelefon1 = @CariTelefon1, CariTelefon2 = @CariTelefon2,
         CariTelefon3 = @CariTelefon3, CariFax = @CariFax, CariCepTel = @CariCepTel, CariVergiDairesi = @CariVergiDairesi, CariVergiNo = @CariVergiNo,
-        CariTipID = @CariTipID, CariTipAdi = @CariTipAdi, SubeID = ISNULL(@SubeID, @SubeNoId), BayiLisansNo = @BayiLisansNo,
+        CariTipID = @CariTipID, CariTipAdi = @CariTipAdi, SubeID = @SubeID, BayiLisansNo = @BayiLisansNo,
         DagiticiLisansNo = @DagiticiLisansNo, DagiticiAdi = @DagiticiAdi, BayiTipi = @BayiTipi, BayiLisansBaslangicTarihi = @BayiLisansBaslangicTarihi,
         BayiEnlem = @BayiEnlem, BayiBoylam = @BayiBoylam, BayiTankSayisi = @BayiTankSayisi, BayiPompaSayisi = @BayiPompaSayisi,
         BayiTankkapasitesi = @BayiTankkapasitesi, DegistirilmeTarihi = @DegistirilmeTarihi, DegistirenKullaniciKodu = @DegistirenKullaniciKodu,
@@ -1198,7 +1198,7 @@ BEGIN
         BayiTipi, BayiLisansBaslangicTarihi, BayiEnlem, BayiBoylam, BayiTankSayisi, BayiPompaSayisi, BayiTankkapasitesi, OlusturulmaTarihi,
         OlusturanKullaniciKodu, OlusturanKullaniciAdi, DegistirilmeTarihi, DegistirenKullaniciKodu, DegistirenKullaniciAdi, Aktarim, CariAktif)
     SELECT @CariID, @CariKodu, @CariAdi, @CariYetkili, @CariAdres1, @CariAdres2, @CariIl, @CariIlce, @CariTelefon1, @CariTelefon2, @CariTelefon3,
-        @CariFax, @CariCepTel, @CariVergiDairesi, @CariVergiNo, @CariTipID, @CariTipAdi, ISNULL(@SubeID, @SubeNoId), @BayiLisansNo,
+        @CariFax, @CariCepTel, @CariVergiDairesi, @CariVergiNo, @CariTipID, @CariTipAdi, @SubeID, @BayiLisansNo,
         @DagiticiLisansNo, @DagiticiAdi, @BayiTipi, @BayiLisansBaslangicTarihi, @BayiEnlem, @BayiBoylam, @BayiTankSayisi, @BayiPompaSayisi,
         @BayiTankkapasitesi, @OlusturulmaTarihi, @OlusturanKullaniciKodu, @OlusturanKullaniciAdi, @DegistirilmeTarihi, @DegistirenKullaniciKodu,
         @DegistirenKullaniciAdi, @Aktarim, @CariAktif

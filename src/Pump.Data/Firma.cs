@@ -46,8 +46,8 @@ namespace Pump.Otomasyon.Servis
              else
              {
                  MessageBox.Show("Firma Başarıyla Eklendi");
-                 DBLocal.ConnectionClose();
              }
+             DBLocal.ConnectionClose();
          }
 
 
@@ -59,11 +59,15 @@ namespace Pump.Otomasyon.Servis
 
              DBLocal.ConnectionOpen();
              SqlParameter[] Parameters = new SqlParameter[1];
-             Parameters[0] = DBLocal.CreateParameter("FirmaNoID", SqlDbType.Int, 2);
+             Parameters[0] = DBLocal.CreateParameter("FirmaNoID", SqlDbType.Int, 3);
              int res;
              res = DBLocal.ExecuteStoredPrecodure("[IstasyonDeleteByFirmaNoID]", Parameters);
 
-             MessageBox.Show("Silme İşlemi Başarılı");
+             if (res == 0)
+                 MessageBox.Show("Firma Silme işleminde hata oluştu");
+             else
+                 MessageBox.Show("Silme İşlemi Başarılı");
+             DBLocal.ConnectionClose();
          }
 
          public static void PersonelKaydet(string PersonelKodu, string PersonelAdi, string PersonelAdres1, string PersonelAdres2, string PersonelIl, string PersonelIlce, string PersonelTelefon1, string PersonelTelefon2, string PersonelFaks, string PersonelCepTel, string PersonelVergiDairesi, string PersonelVergiNo, string PersonelTipAdi)
@@ -124,6 +128,7 @@ namespace Pump.Otomasyon.Servis
              {
                  MessageBox.Show("Personel Başarıyla Eklendi");
              }
+             DBLocal.ConnectionClose();
          }
 
          public static void PersonelBosalt(string PersonelKodu, string PersonelAdi, string PersonelAdres1, string PersonelAdres2, string PersonelIl, string PersonelIlce, string PersonelTelefon1, string PersonelTelefon2, string PersonelFaks, string PersonelCepTel, string PersonelVergiDairesi, string PersonelVergiNo)
@@ -173,7 +178,7 @@ namespace Pump.Otomasyon.Servis
              Parameters[14] = DBLocal.CreateParameter("@CariVergiNo", SqlDbType.NVarChar, PersonelVergiNo);
              Parameters[15] = DBLocal.CreateParameter("@CariTipID", SqlDbType.UniqueIdentifier, new Guid("45CFC3B0-5AED-4D52-9D21-FAD7653DEE50"));
              Parameters[16] = DBLocal.CreateParameter("@CariTipAdi", SqlDbType.NVarChar, PersonelTipAdi);
-             Parameters[17] = DBLocal.CreateParameter("@SubeNoId", SqlDbType.Int, 0);
+             Parameters[17] = DBLocal.CreateParameter("@SubeID", SqlDbType.Int, 0);
              Parameters[18] = DBLocal.CreateParameter("@BayiLisansNo", SqlDbType.NVarChar, "");
              Parameters[19] = DBLocal.CreateParameter("@DagiticiLisansNo", SqlDbType.NVarChar, "");
              Parameters[20] = DBLocal.CreateParameter("@DagiticiAdi", SqlDbType.NVarChar, "");
@@ -201,6 +206,7 @@ namespace Pump.Otomasyon.Servis
              {
                  MessageBox.Show("Personel Bilgileri Başarıyla Düzenlendi");
              }
+             DBLocal.ConnectionClose();
          }
 
          public static void PersonelSil(string PersonelKodu, string PersonelAdi, string PersonelAdres1, string PersonelAdres2, string PersonelIl, string PersonelIlce, string PersonelTelefon1, string PersonelTelefon2, string PersonelFaks, string PersonelCepTel, string PersonelVergiDairesi, string PersonelVergiNo)
@@ -213,17 +219,17 @@ namespace Pump.Otomasyon.Servis
 
              DBLocal.ConnectionOpen();
              SqlParameter[] Parameters = new SqlParameter[1];
-             Parameters[0] = DBLocal.CreateParameter("CariID", SqlDbType.UniqueIdentifier, Guid.NewGuid());
+             Parameters[0] = DBLocal.CreateParameter("CariID", SqlDbType.UniqueIdentifier, DBLocal.MyScalar("Select CariID from IstasyonCariler where CariKodu=N'" + PersonelKodu.Replace("'", "''") + "'"));
              int res;
-             res = DBLocal.ExecuteStoredPrecodure("[IstasyonDeleteCariById]", Parameters);
 
              DialogResult result = new DialogResult();
 
 
-             MessageBox.Show("Silmeye devam etmek istiyormusunuz?", "Mesaj", MessageBoxButtons.YesNo);
+             result = MessageBox.Show("Silmeye devam etmek istiyormusunuz?", "Mesaj", MessageBoxButtons.YesNo);
 
-             if (result == DialogResult.OK)
+             if (result == DialogResult.Yes)
              {
+             res = DBLocal.ExecuteStoredPrecodure("[IstasyonDeleteCariById]", Parameters);
 
              PersonelKodu = "";
              PersonelAdi = "";
@@ -238,10 +244,11 @@ namespace Pump.Otomasyon.Servis
              PersonelVergiDairesi = "";
              PersonelVergiNo = "";
              }
-             else if (result == DialogResult.Cancel)
+             else if (result == DialogResult.No)
              {
                  MessageBox.Show("Silme işlemi iptal edildi");
              }
+             DBLocal.ConnectionClose();
          }
 
     }

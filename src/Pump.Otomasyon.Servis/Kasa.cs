@@ -29,7 +29,7 @@ namespace Pump.Otomasyon.Servis
         {
             SqlParameter[] Parameters = 
             { 
-                 DBLocal.CreateParameter("@KasaID", SqlDbType.UniqueIdentifier,this.KasaID),
+                 DBLocal.CreateParameter("@KasaID", SqlDbType.UniqueIdentifier,k.KasaID),
                  DBLocal.CreateParameter("@KasaKodu", SqlDbType.NVarChar,k.KasaKodu),
                  DBLocal.CreateParameter("@KasaAdi", SqlDbType.NVarChar, k.KasaAdi),
                  DBLocal.CreateParameter("@KasaSorumlusu", SqlDbType.NVarChar, k.KasaSorumlusu),

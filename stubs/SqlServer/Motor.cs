@@ -111,6 +111,8 @@ public class Motor
             foreach (var kv in prm)
             {
                 string pad = kv.Key.StartsWith('@') ? kv.Key : "@" + kv.Key;
+                if (!degerler.ContainsKey(pad))
+                    throw new SqlHata($"{pad} is not a parameter for procedure {AdTemizle(ad)}.", 8145);
                 degerler[pad] = kv.Value;
             }
             bool dmy = false;

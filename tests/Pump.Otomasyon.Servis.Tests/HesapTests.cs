@@ -12,11 +12,15 @@ namespace Pump.Otomasyon.Servis.Tests
         public void CariAgaci()
         {
             int kokler = new Cari().RootSayisi();
-            Cari ana = new Cari(), alt = new Cari(), personel = new Cari();
-            Assert.Equal(1, ana.CariEkle(new Cari { CariKodu = "C-ANA", CariAdi = "Ana Firma", CariTipID = 2, Aktif = true }));
-            alt.CariEkle(new Cari { CariKodu = "C-ALT", CariAdi = "Şube", ParentID = ana.CariID, CariTipID = 2, Aktif = true });
-            personel.CariEkle(new Cari { CariKodu = "C-PER", CariAdi = "Ayşe Kasiyer", CariYetkili = "Ayşe", CariTipID = 1, Aktif = true });
+            Cari ana = new Cari { CariKodu = "C-ANA", CariAdi = "Ana Firma", CariTipID = 2, Aktif = true };
+            Cari alt = new Cari { CariKodu = "C-ALT", CariAdi = "Şube 1", ParentID = ana.CariID, CariTipID = 2, Aktif = true };
+            Cari personel = new Cari { CariKodu = "C-PER", CariAdi = "Ayşe Kasiyer", CariYetkili = "Ayşe", CariTipID = 1, Aktif = true };
+            Assert.Equal(1, new Cari().CariEkle(ana));
+            new Cari().CariEkle(alt);
+            new Cari().CariEkle(personel);
             Assert.Equal(kokler + 2, new Cari().RootSayisi());
+            alt.CariAdi = "Şube";
+            Assert.Equal(1, new Cari().CariEkle(alt));
 
             Cari c = new Cari();
             Assert.Equal(alt.CariID, c.NodesFromID(ana.CariID).Rows.Cast<DataRow>().Single()["CariID"]);
@@ -42,8 +46,8 @@ namespace Pump.Otomasyon.Servis.Tests
         [Fact]
         public void CariHareketleri()
         {
-            Cari cari = new Cari();
-            cari.CariEkle(new Cari { CariKodu = "C-HAR", CariAdi = "Hareketli", CariTipID = 2, Aktif = true });
+            Cari cari = new Cari { CariKodu = "C-HAR", CariAdi = "Hareketli", CariTipID = 2, Aktif = true };
+            cari.CariEkle(cari);
             CariHareket h = new CariHareket { CariID = cari.CariID, Tarih = DateTime.Now, ValorTarihi = DateTime.Now, DegistirilmeTarihi = DateTime.Now, Borc = 150.75m, Aciklama = "Fatura", DovizTur = "TL" };
             Assert.Equal(1, new CariHareket().HareketKaydet(h));
             new CariHareket().HareketKaydet(new CariHareket { CariID = cari.CariID, Tarih = DateTime.Now.AddMinutes(1), ValorTarihi = DateTime.Now, DegistirilmeTarihi = DateTime.Now, Alacak = 100 });
@@ -81,17 +85,22 @@ namespace Pump.Otomasyon.Servis.Tests
         public void BankaVeHesaplari()
         {
             int kokler = new Banka().RootSayisi();
-            Banka ana = new Banka(), sube = new Banka();
-            Assert.Equal(1, ana.BankaEkle(new Banka { BankaKodu = "B-1", BankaAdi = "Ziraat", OlusturmaTarihi = DateTime.Now, DegistirmeTarihi = DateTime.Now }));
-            sube.BankaEkle(new Banka { BankaKodu = "B-1-1", BankaAdi = "Ziraat Kızılay", BankaParentID = ana.BankaID, Sehir = "Ankara", OlusturmaTarihi = DateTime.Now, DegistirmeTarihi = DateTime.Now });
+            Banka ana = new Banka { BankaKodu = "B-1", BankaAdi = "Ziraat", OlusturmaTarihi = DateTime.Now, DegistirmeTarihi = DateTime.Now };
+            Banka sube = new Banka { BankaKodu = "B-1-1", BankaAdi = "Ziraat Kızılay", BankaParentID = ana.BankaID, Sehir = "İstanbul", OlusturmaTarihi = DateTime.Now, DegistirmeTarihi = DateTime.Now };
+            Assert.Equal(1, new Banka().BankaEkle(ana));
+            new Banka().BankaEkle(sube);
+            sube.Sehir = "Ankara";
+            Assert.Equal(1, new Banka().BankaEkle(sube));
             Assert.Equal(kokler + 1, new Banka().RootSayisi());
             Assert.Equal(sube.BankaID, new Banka().NodesFromID(ana.BankaID).Rows.Cast<DataRow>().Single()["BankaID"]);
             Assert.Equal("Ankara", new Banka().BankaListFromKey(sube.BankaID)["Sehir"]);
             Assert.Equal(2, new Banka().BankaList().Select("BankaKodu like 'B-1%'").Length);
 
-            BankaHesap hesap = new BankaHesap();
-            Assert.Equal(1, hesap.BankaHesapEkle(new BankaHesap { BankaID = sube.BankaID, HesapNo = "TR01", HesapAdi = "Vadesiz", FaizOrani = 1.5f, ParaBirimi = "TL",
-                MutabakatTarihi = DateTime.Today, OlusturmaTarihi = DateTime.Now, DegistirmeTarihi = DateTime.Now }));
+            BankaHesap hesap = new BankaHesap { BankaID = sube.BankaID, HesapNo = "TR01", HesapAdi = "Vadesiz", FaizOrani = 1f, ParaBirimi = "TL",
+                MutabakatTarihi = DateTime.Today, OlusturmaTarihi = DateTime.Now, DegistirmeTarihi = DateTime.Now };
+            Assert.Equal(1, new BankaHesap().BankaHesapEkle(hesap));
+            hesap.FaizOrani = 1.5f;
+            Assert.Equal(1, new BankaHesap().BankaHesapEkle(hesap));
             DataRow h = new BankaHesap().HesapListFromKey(hesap.HesapID);
             Assert.Equal("Ziraat Kızılay", h["BankaAdi"]);
             Assert.Equal(1.5, h["FaizOrani"]);
@@ -107,9 +116,12 @@ namespace Pump.Otomasyon.Servis.Tests
         [Fact]
         public void Kasalar()
         {
-            Kasa ana = new Kasa(), alt = new Kasa();
-            Assert.Equal(1, ana.KasaKaydet(new Kasa { KasaKodu = "K-1", KasaAdi = "Ana Kasa", KasaSorumlusu = "Mehmet" }));
-            alt.KasaKaydet(new Kasa { KasaKodu = "K-1-1", KasaAdi = "Market Kasası", KasaParentID = ana.KasaID });
+            Kasa ana = new Kasa { KasaKodu = "K-1", KasaAdi = "Ana Kasa", KasaSorumlusu = "Ahmet" };
+            Kasa alt = new Kasa { KasaKodu = "K-1-1", KasaAdi = "Market Kasası", KasaParentID = ana.KasaID };
+            Assert.Equal(1, new Kasa().KasaKaydet(ana));
+            new Kasa().KasaKaydet(alt);
+            ana.KasaSorumlusu = "Mehmet";
+            Assert.Equal(1, new Kasa().KasaKaydet(ana));
             Assert.Equal("Mehmet", new Kasa().KasaListFromKey(ana.KasaID)["KasaSorumlusu"]);
             Assert.Equal(alt.KasaID, new Kasa().NodesFromID(ana.KasaID).Rows.Cast<DataRow>().Single()["KasaID"]);
             Assert.Single(new Kasa().KasaListesi().Select("KasaKodu='K-1-1'"));
@@ -122,14 +134,17 @@ namespace Pump.Otomasyon.Servis.Tests
         public void KartTurleriVePromosyonlar()
         {
             KartTuru kt = new KartTuru();
-            Assert.Equal(1, kt.InsertUpdateKart(new KartTuru { KartTurID = 60, kartAdi = "Filo", Indirim = true, IndirimOran = 3.5f, KrediLimit = 5000, Veresiye = true }));
+            Guid yetki = Guid.NewGuid();
+            Assert.Equal(1, kt.InsertUpdateKart(new KartTuru { KartTurID = 60, kartAdi = "Filo", Indirim = true, IndirimOran = 3.5f, KrediLimit = 5000, Veresiye = true, DegistirmeYetkisi = yetki }));
             kt.InsertUpdateKart(new System.Collections.Generic.List<KartTuru> {
-                new KartTuru { KartTurID = 61, kartAdi = "Filo Motorin", KartTuruParentID = 60, UrunKodu = "2", IndirimOran = 1 },
+                new KartTuru { KartTurID = 61, kartAdi = "Filo Motorin", KartTuruParentID = 60, UrunKodu = "2", IndirimOran = 1, DegistirmeYetkisi = yetki },
                 new KartTuru { KartTurID = 62, kartAdi = "Filo Benzin", KartTuruParentID = 60, UrunKodu = "1", IndirimOran = 0.5f } });
 
             KartTuru filo = kt.KokDizin().Single(k => k.KartTurID == 60);
             Assert.Equal(3.5f, filo.IndirimOran);
             Assert.True(filo.Veresiye);
+            Assert.Equal(yetki, filo.DegistirmeYetkisi);
+            Assert.Equal(yetki, filo.PromosyonUygulanacakUrunler.Single(k => k.KartTurID == 61).DegistirmeYetkisi);
             Assert.Equal(new[] { 61, 62 }, filo.PromosyonUygulanacakUrunler.Select(k => k.KartTurID).OrderBy(x => x));
             Assert.Equal(new[] { 61, 62 }, kt.AltDizinBul(60).Select(k => k.KartTurID).OrderBy(x => x));
             Assert.Empty(kt.AltDizinBul(61));
@@ -156,9 +171,10 @@ namespace Pump.Otomasyon.Servis.Tests
             kt.KartKaydet(new KartTuru { KartSeriNo = "S70-2", KartTurID = 70, KartNo = "7002", Aktif = 1, KartTipi = "M" });
             Assert.Equal(2, kt.KartData().Select("KartNo in ('7001','7002')").Length);
 
-            Cari musteri = new Cari(), personel = new Cari();
-            musteri.CariEkle(new Cari { CariKodu = "C-KART", CariAdi = "Kartlı Müşteri", CariTipID = 2, Aktif = true });
-            personel.CariEkle(new Cari { CariKodu = "C-KPER", CariAdi = "Kartlı Pompacı", CariTipID = 1, Aktif = true });
+            Cari musteri = new Cari { CariKodu = "C-KART", CariAdi = "Kartlı Müşteri", CariTipID = 2, Aktif = true };
+            Cari personel = new Cari { CariKodu = "C-KPER", CariAdi = "Kartlı Pompacı", CariTipID = 1, Aktif = true };
+            musteri.CariEkle(musteri);
+            personel.CariEkle(personel);
             string bayi = new TeknikServis().bayiID();
             Kart k = new Kart();
             Assert.Equal(1, k.updateKartCari("7001", musteri.CariID.ToString(), bayi, "06 KRT 01", "M", 70));
@@ -170,6 +186,8 @@ namespace Pump.Otomasyon.Servis.Tests
             Assert.Equal("Müşteri Kartı", m.KartAdi);
             Assert.Equal(2f, m.IndirimOran);
             Assert.Equal("Kartlı Pompacı", k.PerKartListesi().Single(x => x.KartSeriNo == "S70-2").CariAdi);
+            Veri.Calistir("Update Kartlar set BayiID=NULL where KartSeriNo='S70-2'");
+            Assert.Equal(Guid.Empty, k.PerKartListesi().Single(x => x.KartSeriNo == "S70-2").BayiID);
             Assert.Equal(2, k.KartListesi().Count(x => x.KartTipID == 70));
             Assert.Equal("Kartlı Müşteri", k.KartData().Select("KartSeriNo='S70-1'")[0]["CariAdi"]);
             Assert.Equal("7001", kt.CarininKartlari(musteri.CariID.ToString()).Rows.Cast<DataRow>().Single()["KartNo"]);
@@ -233,6 +251,19 @@ namespace Pump.Otomasyon.Servis.Tests
             Assert.Equal("0", Bayi.StringFormatla(bos.Rows[0], "Bos"));
             Assert.Single(b.BayiBilgi().Rows.Cast<DataRow>());
             Assert.Equal("Örnek Dağıtım A.Ş.", b.BayiData().Rows[0]["DagiticiAdi"]);
+
+            // bayi kaydi henuz girilmemis istasyon: satir bos gelir, alanlar "0" okunur
+            Veri.Calistir("Delete from BayiBilgisi");
+            try
+            {
+                Bayi kayitsiz = new Bayi();
+                Assert.False(kayitsiz.BayiListesiGoster());
+                Assert.Equal("0", Bayi.StringFormatla(kayitsiz.GetDataTableRow(), "BayiAdi"));
+            }
+            finally
+            {
+                Veri.Calistir("Insert into BayiBilgisi values (@p0,@p1,@p2,@p3,@p4,@p5)", satir.ItemArray);
+            }
         }
 
         [Fact]
@@ -242,6 +273,7 @@ namespace Pump.Otomasyon.Servis.Tests
             Kutular.Cevapla(DialogResult.OK, () => Firma.FirmaKaydet("Merkez Petrol A.Ş.", "Çankaya", "1234567890", "Adres 1", "", "0312", "", "", ""));
             Assert.Equal("Merkez Petrol A.Ş.", Veri.Deger("Select FirmaAdi from IstasyonFirma where FirmaNoID=3"));
             Assert.Single(Kutular.Cevapla(DialogResult.OK, () => Firma.FirmaSil()));
+            Assert.Null(Veri.Deger("Select FirmaAdi from IstasyonFirma where FirmaNoID=3"));
 
             Assert.Single(Kutular.Cevapla(DialogResult.OK, () => Firma.PersonelKaydet("IP1", "Hasan Usta", "Adres", "", "Ankara", "Çankaya", "0555", "", "", "0555", "VD", "1", "Pompacı")));
             string id = Veri.Deger("Select CariID from IstasyonCariler where CariKodu='IP1'").ToString();
@@ -249,7 +281,10 @@ namespace Pump.Otomasyon.Servis.Tests
             Assert.Equal("Vardiya Amiri", Veri.Deger("Select CariTipAdi from IstasyonCariler where CariID='" + id + "'"));
             Assert.Equal(0, Convert.ToInt32(Veri.Deger("Select SubeID from IstasyonCariler where CariID='" + id + "'")));
             Firma.PersonelBosalt("IP1", "Hasan", "", "", "", "", "", "", "", "", "", "");
+            Assert.Equal(2, Kutular.Cevapla(DialogResult.No, () => Firma.PersonelSil("IP1", "Hasan", "", "", "", "", "", "", "", "", "", "")).Count);
+            Assert.NotNull(Veri.Deger("Select CariID from IstasyonCariler where CariKodu='IP1'"));
             Assert.Single(Kutular.Cevapla(DialogResult.Yes, () => Firma.PersonelSil("IP1", "Hasan", "", "", "", "", "", "", "", "", "", "")));
+            Assert.Null(Veri.Deger("Select CariID from IstasyonCariler where CariKodu='IP1'"));
         }
     }
 }

@@ -130,8 +130,8 @@ namespace Pump.Otomasyon.Servis.Tests
 
         static Guid Personel(string kod, string ad)
         {
-            Cari c = new Cari();
-            c.CariEkle(new Cari { CariKodu = kod, CariAdi = ad, CariTipID = 1, Aktif = true });
+            Cari c = new Cari { CariKodu = kod, CariAdi = ad, CariTipID = 1, Aktif = true };
+            c.CariEkle(c);
             return c.CariID;
         }
 
@@ -151,11 +151,11 @@ namespace Pump.Otomasyon.Servis.Tests
             Vardiya v = new Vardiya();
             Guid pompaSatislari = v.VardiyaCariID();
             Guid personel = Personel("P-T1", "Ali Pompacı");
-            Cari c = new Cari();
-            c.CariEkle(new Cari { CariKodu = "M-T1", CariAdi = "Müşteri Ltd", CariTipID = 2, Aktif = true });
+            Cari c = new Cari { CariKodu = "M-T1", CariAdi = "Müşteri Ltd", CariTipID = 2, Aktif = true };
+            c.CariEkle(c);
             Guid musteri = c.CariID;
-            Kasa kasa = new Kasa();
-            kasa.KasaKaydet(new Kasa { KasaKodu = "K-T1", KasaAdi = "Merkez Kasa" });
+            Kasa kasa = new Kasa { KasaKodu = "K-T1", KasaAdi = "Merkez Kasa" };
+            kasa.KasaKaydet(kasa);
             Guid pos = new Guid("8344961d-11fc-4fa8-a78f-190e32ccedd6");
 
             CariHareket ch = new CariHareket();
@@ -240,8 +240,8 @@ namespace Pump.Otomasyon.Servis.Tests
         public void VeresiyeFisleri()
         {
             Guid vHID = Veri.YeniVardiya();
-            Cari c = new Cari();
-            c.CariEkle(new Cari { CariKodu = "M-T3", CariAdi = "Nakliyat A.Ş.", CariTipID = 2, Aktif = true });
+            Cari c = new Cari { CariKodu = "M-T3", CariAdi = "Nakliyat A.Ş.", CariTipID = 2, Aktif = true };
+            c.CariEkle(c);
             Veresiye v = new Veresiye();
             Veresiye fis = new Veresiye { VeresiyeID = Guid.NewGuid(), SeriNoID = 7, BelgeNo = "V-7", BelgeTarih = DateTime.Today, MusteriID = c.CariID, YakitKodu = 1, Miktar = 10, BirimFiyat = 42.5m, Tutar = 425, Plaka = "34 XY 34", VardiyaHID = vHID };
             v.VeresiyeFisEkle(fis);

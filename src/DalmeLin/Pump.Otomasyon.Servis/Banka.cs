@@ -60,7 +60,7 @@ namespace Pump.Otomasyon.Servis
         public int BankaEkle(Banka b)
         {
             SqlParameter[] prm ={
-                                    DBLocal.CreateParameter("@BankaID", SqlDbType.UniqueIdentifier, BankaID),
+                                    DBLocal.CreateParameter("@BankaID", SqlDbType.UniqueIdentifier, b.BankaID),
                                     DBLocal.CreateParameter("@BankaKodu", SqlDbType.NVarChar, b.BankaKodu),
                                     DBLocal.CreateParameter("@BankaAdi", SqlDbType.NVarChar,b.BankaAdi),
                                     DBLocal.CreateParameter("@BankaParentID", SqlDbType.UniqueIdentifier, b.BankaParentID),

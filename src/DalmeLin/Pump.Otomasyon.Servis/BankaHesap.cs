@@ -56,7 +56,7 @@ namespace Pump.Otomasyon.Servis
         public int BankaHesapEkle(BankaHesap bh)
         {
             SqlParameter[] prm ={
-                                    DBLocal.CreateParameter("@HesapID", SqlDbType.UniqueIdentifier, HesapID),
+                                    DBLocal.CreateParameter("@HesapID", SqlDbType.UniqueIdentifier, bh.HesapID),
                                     DBLocal.CreateParameter("@BankaID", SqlDbType.UniqueIdentifier, bh.BankaID),
                                     DBLocal.CreateParameter("@HesapTuruID", SqlDbType.Int,bh.HesapTuruID),
                                     DBLocal.CreateParameter("@HesapNo", SqlDbType.NVarChar,bh.HesapNo),

@@ -41,7 +41,7 @@ namespace Pump.Otomasyon.Servis
             }
             else
             {
-                return new DataTable().Rows[0];
+                return dt.NewRow();
             }
         }
 

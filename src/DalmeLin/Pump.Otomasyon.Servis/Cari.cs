@@ -81,7 +81,7 @@ namespace Pump.Otomasyon.Servis
         public int CariEkle(Cari c)
         {
             SqlParameter[] prm ={
-                                   DBLocal.CreateParameter("@CariID", SqlDbType.UniqueIdentifier, CariID),
+                                   DBLocal.CreateParameter("@CariID", SqlDbType.UniqueIdentifier, c.CariID),
                                    DBLocal.CreateParameter("@CariKodu", SqlDbType.NVarChar, c.CariKodu),
                                    DBLocal.CreateParameter("@CariAdi", SqlDbType.NVarChar, c.CariAdi),
                                    DBLocal.CreateParameter("@CariParentID", SqlDbType.UniqueIdentifier, c.ParentID),

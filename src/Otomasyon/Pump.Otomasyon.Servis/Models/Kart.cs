@@ -109,11 +109,11 @@ namespace Pump.Otomasyon.Servis
                 k.KartSeriNo = dr.ItemArray[0].ToString();
                 k.KartTipID = (int)dr.ItemArray[1];
                 k.KartNo = dr.ItemArray[2].ToString();
-                if(dr.ItemArray[3]!=null)
+                if(dr.ItemArray[3]!=DBNull.Value)
                 k.CariID = (Guid)dr.ItemArray[3];
                 k.CariAdi = dr.ItemArray[7].ToString();
                 k.Plaka = dr.ItemArray[4].ToString();
-                if(dr.ItemArray[5]!=null)
+                if(dr.ItemArray[5]!=DBNull.Value)
                 k.BayiID = (Guid)dr.ItemArray[5];
                 if (!string.IsNullOrEmpty(dr.ItemArray[6].ToString()))
                     k.Aktif = (bool)dr.ItemArray[6];

@@ -78,7 +78,7 @@ namespace Pump.Otomasyon.Servis
                              DBLocal.CreateParameter("@KrediLimit", SqlDbType.Float, k.KrediLimit),
                              DBLocal.CreateParameter("@KartTurParentID", SqlDbType.Int, k.KartTuruParentID),
                              DBLocal.CreateParameter("@UrunKodu", SqlDbType.NVarChar, k.UrunKodu),
-                             DBLocal.CreateParameter("@DegistirmeYetkisi", SqlDbType.UniqueIdentifier, Guid.Empty)
+                             DBLocal.CreateParameter("@DegistirmeYetkisi", SqlDbType.UniqueIdentifier, k.DegistirmeYetkisi)
                  
                };
 
@@ -115,7 +115,7 @@ namespace Pump.Otomasyon.Servis
                              DBLocal.CreateParameter("@KrediLimit", SqlDbType.Float, k.KrediLimit),
                              DBLocal.CreateParameter("@KartTurParentID", SqlDbType.Int, k.KartTuruParentID),
                              DBLocal.CreateParameter("@UrunKodu", SqlDbType.NVarChar, k.UrunKodu),
-                             DBLocal.CreateParameter("@DegistirmeYetkisi", SqlDbType.UniqueIdentifier, Guid.Empty)
+                             DBLocal.CreateParameter("@DegistirmeYetkisi", SqlDbType.UniqueIdentifier, k.DegistirmeYetkisi)
                  
                };
 
