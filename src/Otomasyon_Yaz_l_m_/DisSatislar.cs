@@ -40,6 +40,7 @@ namespace Pump.Otomasyon.Servis
             if (sonuc == 0)
             {
                 MessageBox.Show("İrsaliye Kayıt İşleminde Hata Oluştu");
+                DBLocal.ConnectionClose();
                 return;
             }
             MessageBox.Show("Irsaliye Başarıyla Kaydedildi");
@@ -60,6 +61,7 @@ namespace Pump.Otomasyon.Servis
             if (sonuc == 0)
             {
                 MessageBox.Show("EPDKTablo5 Kayıt İşleminde Hata Oluştu");
+                DBLocal.ConnectionClose();
                return;
             }
             MessageBox.Show("EPDKTablo5 Başarıyla Kaydedildi");
@@ -83,6 +85,7 @@ namespace Pump.Otomasyon.Servis
             if (sonuc == 0)
             {
                 MessageBox.Show("Yakit Hareketleri Kayıt İşleminde Hata Oluştu");
+                DBLocal.ConnectionClose();
                 return;
             }
             MessageBox.Show("yakit Hareketleri Başarıyla Kaydedildi");
@@ -100,6 +103,7 @@ namespace Pump.Otomasyon.Servis
             if (sonuc == 0)
             {
                 MessageBox.Show("Kapatan Belge Kayıt İşleminde Hata Oluştu");
+                DBLocal.ConnectionClose();
                 return;
             }
             MessageBox.Show("Kapatan Belge Başarıyla Kaydedildi");

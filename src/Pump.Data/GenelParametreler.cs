@@ -25,6 +25,7 @@ namespace Pump.Otomasyon.Servis
             if (DBLocal.ExecuteStoredPrecodure("GenelParametrelerInsertUpdate", Parameters) == 0)
             {
                 MessageBox.Show("Parametreler Kaydedilemedi");
+                DBLocal.ConnectionClose();
             }
             else
             {

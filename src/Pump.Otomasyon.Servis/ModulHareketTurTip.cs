@@ -25,7 +25,7 @@ namespace Pump.Otomasyon.Servis
             try
             {
                 DataTable dtTurIDx = DBLocal.MyReader("Select TurID From Moduller where ModulAdi='" + SqlMetin(ModulAdi) + "'");
-                string[] dtTurID = dtTurIDx.Rows[0]["TurID"].ToString().Split(',');
+                string[] dtTurID = dtTurIDx.Rows.Count > 0 ? dtTurIDx.Rows[0]["TurID"].ToString().Split(',') : new string[0];
                 string[] BelgeTurleri = new string[dtTurID.Length];
                 if (dtTurIDx.Rows.Count > 0 && dtTurIDx.Rows[0]["TurID"].ToString().Length > 0)
                 {
@@ -54,7 +54,7 @@ namespace Pump.Otomasyon.Servis
             try
             {
                 DataTable dtTipIDx = DBLocal.MyReader("Select TipID From ModulHareketTurleri where TurAdi='" + SqlMetin(TurAdi) + "'");
-                string[] dtTipID = dtTipIDx.Rows[0]["TipID"].ToString().Split(',');
+                string[] dtTipID = dtTipIDx.Rows.Count > 0 ? dtTipIDx.Rows[0]["TipID"].ToString().Split(',') : new string[0];
                 string[] BelgeTipleri = new string[dtTipID.Length];
                 if (dtTipIDx.Rows.Count > 0 && dtTipIDx.Rows[0]["TipID"].ToString().Length > 0)
                 {

@@ -34,11 +34,12 @@ namespace Pump.Otomasyon.Servis
               dteslesmeyendolum = DBLocal.GetDataTable("Select HareketID,Tarih,YakitKodu from TankHareketleri where (BelgeID is NULL or BelgeID='00000000-0000-0000-0000-000000000000') and HareketTipi=5 and Tarih<=convert(datetime,'" + DateTime.Now.AddDays(-2).ToShortDateString() + " 00:00:00.000',103)");
                 foreach (DataRow drdolum in dteslesmeyendolum.Rows)//Eşleşmeyen dolumları dön
                 {
-                    for (int i = -2; i >= -4; i--)//2 gün guncele 3 gün yoksa 4 gün bak,var ise 2den 3e bakmasın
+                    for (int i = 0; i >= -2; i--)//dolum gününe, yoksa 1 gün, yoksa 2 gün öncesine bak,var ise daha geriye bakmasın
                     {
-                        DataTable dtirsaliye = DBLocal.GetDataTable("Select * from IrsaliyeFatura where BelgeTarihi=convert(date,'" + DateTime.Now.AddDays(i).ToShortDateString() + "',103)");
+                        DataTable dtirsaliye = DBLocal.GetDataTable("Select * from IrsaliyeFatura where BelgeTarihi=convert(date,'" + Convert.ToDateTime(drdolum["Tarih"]).AddDays(i).ToShortDateString() + "',103)");
                         if (dtirsaliye.Rows.Count > 0)//Irsaliye Var ise
                         {
+                            bool eslesti = false;
                             foreach (DataRow drirsaliye in dtirsaliye.Rows)
                             {
                                 IrsaliyeFatura irs = ifatura.Irsaliye(drirsaliye["BelgeID"].ToString());
@@ -56,10 +57,13 @@ namespace Pump.Otomasyon.Servis
                                             if (Convert.ToDecimal(dtkapatilan.Rows[0]["KalanMiktar"].ToString()) > stok.Miktar * Convert.ToDecimal("0,03"))//ve kalan miktar ürün miktarının %3'ünden büyük ise
                                             {
                                                 pt.TankDolumUpdate(drdolum["HareketID"].ToString(), irs.BelgeID.ToString());
+                                                eslesti = true;
+                                                break;
                                             }
                                         }
                                     }
                                 }
+                                if (eslesti) break;
                             }
                             break;
                         }

@@ -53,6 +53,7 @@ namespace Pump.Otomasyon.Servis
                 hataMesaji += "Hata Mesajı  :\n" + ex.Message + "\n";
 
                 System.IO.File.AppendAllText("ErrorLog.txt", hataMesaji);
+                throw;
             }
         }
 
@@ -87,10 +88,16 @@ namespace Pump.Otomasyon.Servis
             sqlKomut += "(select BayiID from BayiBilgisi),convert(date,'" + DateTime.Today.ToShortDateString() + "',103))";
             SqlConnection baglan = new SqlConnection(DBLocal.SqlConnStringOlustur());
             SqlCommand cmd = new SqlCommand(sqlKomut, baglan);
+            try
+            {
             baglan.Open();
             cmd.ExecuteNonQuery();
+            }
+            finally
+            {
             baglan.Close();
             cmd.Dispose();
+            }
         }
         public string bayiID()
         {

@@ -30,7 +30,7 @@ namespace Pump.Otomasyon.Servis
             try
             {
                 DataTable dt = DBLocal.MyReader("Select BelgeTurID From BelgeTipleri where BelgeTipiAdi='" + SqlMetin(BelgeAdi) + "'");
-                string[] BelgeTurID = dt.Rows[0]["BelgeTurID"].ToString().Split(',');
+                string[] BelgeTurID = dt.Rows.Count > 0 ? dt.Rows[0]["BelgeTurID"].ToString().Split(',') : new string[0];
                 BelgeTurAdi = new string[BelgeTurID.Length];
                 if (dt.Rows.Count > 0 && dt.Rows[0]["BelgeTurID"].ToString().Length > 0)
                 {

@@ -58,11 +58,13 @@ namespace Pump.Otomasyon.Servis
                 if (Durum == 0)
                 {
                     MessageBox.Show("Doviz Kaydedilemedi", "Hata", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    DBLocal.ConnectionClose();
                     return;
                 }
                 else if (Durum == 1)
                 {
                     MessageBox.Show("Doviz Düzenlenemedi", "Hata", MessageBoxButtons.OK, MessageBoxIcon.Hand); 
+                    DBLocal.ConnectionClose();
                     return;
                 }
             }
