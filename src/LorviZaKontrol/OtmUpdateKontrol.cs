@@ -38,6 +38,8 @@ namespace Pump.Otomasyon.Servis
                 }
                 catch(Exception ex)
                 {
+                    try
+                    {
                     if (!File.Exists(@"C:\PompaOtomasyon\Update.txt"))
                        File.Create(@"C:\PompaOtomasyon\Update.txt").Dispose();
                  using(StreamWriter yz = File.AppendText(@"C:\PompaOtomasyon\Update.txt"))
@@ -45,6 +47,10 @@ namespace Pump.Otomasyon.Servis
                      yz.WriteLine(DateTime.Now+ "\rHata :"+ ex.Message);
                      yz.Close();
                  }
+                    }
+                    catch (Exception)
+                    {
+                    }
                  Thread.Sleep(300000);
                 }
             }

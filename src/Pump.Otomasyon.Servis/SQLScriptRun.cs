@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Data.SqlClient;
 using Pump.Otomasyon.Data;
 using System.Data;
@@ -52,6 +53,7 @@ namespace Pump.Otomasyon.Servis
 
             if (a == 0)
             {
+                cls.ConnectionClose();
             }
             else
                 cls.ConnectionClose();
@@ -62,8 +64,8 @@ namespace Pump.Otomasyon.Servis
             DBConnect = new DataBaseConnection();
             SqlConnection conn = new SqlConnection(DBConnect.SqlConnStringOlustur());
 
-            // Split script on GO command
-            IEnumerable<string> commandStrings = script.Split(new string[] { "GO" }, StringSplitOptions.RemoveEmptyEntries);
+            // Split script on GO command, a line of its own
+            IEnumerable<string> commandStrings = Regex.Split(script, @"^[ \t]*GO[ \t]*\r?$", RegexOptions.Multiline);
 
             // Open connection
             conn.Open();

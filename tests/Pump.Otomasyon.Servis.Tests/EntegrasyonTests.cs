@@ -17,7 +17,7 @@ namespace Pump.Otomasyon.Servis.Tests
         public void SqlBetigiCalistirilirVeKaydedilir()
         {
             SQLScriptRun s = new SQLScriptRun();
-            string betik = "CREATE TABLE BetikDeneme (ID INT, Ad NVARCHAR(20))\nGO\nINSERT INTO BetikDeneme VALUES (1, N'bir')\nGO\n" +
+            string betik = "CREATE TABLE BetikDeneme (ID INT, KATEGORI NVARCHAR(20))\nGO\nINSERT INTO BetikDeneme VALUES (1, N'bir')\nGO\n" +
                            "CREATE PROCEDURE BetikDenemeSay AS BEGIN SELECT COUNT(*) AS Adet FROM BetikDeneme END\nGO\n" +
                            "INSERT INTO OlmayanTablo VALUES (1)\nGO\nINSERT INTO BetikDeneme VALUES (2, N'iki')\n";
             string hata = s.SQLScriptExecute(betik);
@@ -120,8 +120,26 @@ namespace Pump.Otomasyon.Servis.Tests
             finally
             {
                 if (!p.HasExited) p.Kill();
-                k.ProgramThread.Abort();
             }
+
+            // gunluk dosyasi yazilamasa da izleme is parcacigi hatasini disari kacirmaz
+            string gunluk = @"C:\PompaOtomasyon\Update.txt";
+            File.Delete(gunluk);
+            Directory.CreateDirectory(gunluk);
+            Exception kacan = null;
+            UnhandledExceptionEventHandler yakala = (s, e) => kacan = (Exception)e.ExceptionObject;
+            AppDomain.CurrentDomain.UnhandledException += yakala;
+            try
+            {
+                k.ProgramThread.Abort();
+                Assert.True(k.ProgramThread.Join(10000));
+            }
+            finally
+            {
+                AppDomain.CurrentDomain.UnhandledException -= yakala;
+                Directory.Delete(gunluk);
+            }
+            Assert.Null(kacan);
         }
     }
 }
