@@ -173,6 +173,10 @@ namespace Pump.Otomasyon.Servis
                         result[i] = 1;
                     }
                 }
+                else if (bsay == 0)
+                {
+                    result[0] = 222;
+                }
                 else if (bsay == 1)
                 {
                     result[1] = tsay;

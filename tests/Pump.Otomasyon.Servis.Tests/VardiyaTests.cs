@@ -366,6 +366,11 @@ namespace Pump.Otomasyon.Servis.Tests
             Guid w1 = Irsaliye("W51-1", DateTime.Today, 4, 5000), w2 = Irsaliye("W51-2", DateTime.Today.AddDays(-1), 4, 3000);
             PetrolTank pt = new PetrolTank();
 
+            // bugun dolum baslangici yokken bitis gelirse hicbir hareket degismez
+            pt.TankDolumUpdate(tank, 4, 5);
+            pt.TankDolumUpdate(tank, 4, 8000, 5);
+            pt.TankDolumUpdate(tank, 4, 8000, 5, w2.ToString());
+
             // dolum baslangici, bitis endeksiyle dolum; sonra elle eslestirme
             Assert.False(pt.DolumKontrol(tank));
             pt.TankHareketKaydet(tank, 4, 5000, 100);

@@ -245,6 +245,8 @@ namespace Pump.Otomasyon.Servis
         public void TankDolumUpdate(string tankid, int ykodu, decimal ymiktar, byte hareketID)
         {
             DataTable HareketBilgi = DBLocal.GetDataTable("Select HareketID,YakitMiktari,Tarih,ISNULL(BelgeID,'00000000-0000-0000-0000-000000000000') As BelgeID from TankHareketleri where TankID='" + SqlMetni(tankid) + "' and YakitKodu=" + ykodu + " and HareketTipi=100  and Tarih between convert(datetime,'" + DateTime.Now.ToShortDateString() + " 00:00:00.000',103) and convert(datetime,'" + DateTime.Now.ToShortDateString() + " 23:59:59.000',103) order by Tarih desc");
+            if (HareketBilgi.Rows.Count == 0)
+                return;
             decimal YakitMiktar = 0;
             YakitMiktar = Convert.ToDecimal(HareketBilgi.Rows[0]["YakitMiktari"].ToString());
             ymiktar -= YakitMiktar;
@@ -283,6 +285,8 @@ namespace Pump.Otomasyon.Servis
             catch (Exception)
             {
             }
+            if (HareketBilgi.Rows.Count == 0)
+                return;
             SqlParameter[] parAra = { 
                                        DBLocal.CreateParameter("@HareketID",SqlDbType.UniqueIdentifier,new Guid(HareketBilgi.Rows[0]["HareketID"].ToString())),
                                        DBLocal.CreateParameter("@TankID",SqlDbType.UniqueIdentifier,new Guid(tankid)),
@@ -349,6 +353,8 @@ namespace Pump.Otomasyon.Servis
         public void TankDolumUpdate(string tankid, int ykodu, decimal ymiktar, byte hareketID, string BelgeID)
         {
             DataTable hrktidal = DBLocal.GetDataTable("Select HareketID,IsNULL(YakitMiktari,0) as YakitMiktari from TankHareketleri where TankID='" + SqlMetni(tankid) + "' and YakitKodu=" + ykodu + " and HareketTipi=100 and BelgeID='" + SqlMetni(BelgeID) + "'");
+            if (hrktidal.Rows.Count == 0)
+                return;
             decimal YakitMiktari = 0;
             YakitMiktari = Convert.ToDecimal(hrktidal.Rows[0]["YakitMiktari"].ToString());
             ymiktar -= YakitMiktari;
