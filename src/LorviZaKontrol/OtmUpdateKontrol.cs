@@ -40,13 +40,13 @@ namespace Pump.Otomasyon.Servis
                 {
                     try
                     {
-                    if (!File.Exists(@"C:\PompaOtomasyon\Update.txt"))
-                       File.Create(@"C:\PompaOtomasyon\Update.txt").Dispose();
-                 using(StreamWriter yz = File.AppendText(@"C:\PompaOtomasyon\Update.txt"))
-                 {
-                     yz.WriteLine(DateTime.Now+ "\rHata :"+ ex.Message);
-                     yz.Close();
-                 }
+                        if (!File.Exists(@"C:\PompaOtomasyon\Update.txt"))
+                           File.Create(@"C:\PompaOtomasyon\Update.txt").Dispose();
+                     using(StreamWriter yz = File.AppendText(@"C:\PompaOtomasyon\Update.txt"))
+                     {
+                         yz.WriteLine(DateTime.Now+ "\rHata :"+ ex.Message);
+                         yz.Close();
+                     }
                     }
                     catch (Exception)
                     {

@@ -90,13 +90,13 @@ namespace Pump.Otomasyon.Servis
             SqlCommand cmd = new SqlCommand(sqlKomut, baglan);
             try
             {
-            baglan.Open();
-            cmd.ExecuteNonQuery();
+                baglan.Open();
+                cmd.ExecuteNonQuery();
             }
             finally
             {
-            baglan.Close();
-            cmd.Dispose();
+                baglan.Close();
+                cmd.Dispose();
             }
         }
         public string bayiID()
