@@ -87,10 +87,10 @@ namespace Pump.Otomasyon.Servis
             return sonuc;
         }
 
-        public DataTable NodesFromID(Guid CariID)
+        public DataTable NodesFromID(Guid BankaID)
         {
             SqlParameter[] prm ={
-                                   DBLocal.CreateParameter("@BankaID", SqlDbType.UniqueIdentifier, CariID),
+                                   DBLocal.CreateParameter("@BankaID", SqlDbType.UniqueIdentifier, BankaID),
                                };
             DataTable dt = DBLocal.GetDataTableByStoredProcedure("BankaKodList", prm);
             return dt;

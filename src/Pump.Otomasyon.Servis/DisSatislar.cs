@@ -190,7 +190,7 @@ namespace Pump.Otomasyon.Servis
             return dtDagitici;
         }
         #endregion
-        #region Blum Silmeleri
+        #region Bölüm Silmeleri
         public void YakitHareketiSil(string HareketID)
         {
             DataBaseConnection DBLocal = new DataBaseConnection();

@@ -148,7 +148,7 @@ namespace Pump.Otomasyon.Servis
 
          }
 
-         public static void PersonelDuzelt(string Uni, string PersonelKodu, string PersonelAdi, string PersonelAdres1, string PersonelAdres2, string PersonelIl, string PersonelIlce, string PersonelTelefon1, string PersonelTelefon2, string PersonelFaks, string PersonelCepTel, string PersonelVergiDairesi, string PersonelVergiNo, string PersonelTipAdi)
+         public static void PersonelDuzelt(string CariID, string PersonelKodu, string PersonelAdi, string PersonelAdres1, string PersonelAdres2, string PersonelIl, string PersonelIlce, string PersonelTelefon1, string PersonelTelefon2, string PersonelFaks, string PersonelCepTel, string PersonelVergiDairesi, string PersonelVergiNo, string PersonelTipAdi)
          {
 
              DosyaIslemleri dosya = new DosyaIslemleri(@"local.cnf");
@@ -161,7 +161,7 @@ namespace Pump.Otomasyon.Servis
 
              SqlParameter[] Parameters = new SqlParameter[36];
 
-             Parameters[0] = DBLocal.CreateParameter("CariID", SqlDbType.UniqueIdentifier, new Guid(Uni));
+             Parameters[0] = DBLocal.CreateParameter("CariID", SqlDbType.UniqueIdentifier, new Guid(CariID));
              Parameters[1] = DBLocal.CreateParameter("CariKodu", SqlDbType.NVarChar, PersonelKodu);
              Parameters[2] = DBLocal.CreateParameter("CariAdi", SqlDbType.NVarChar, PersonelAdi);
              Parameters[3] = DBLocal.CreateParameter("@CariYetkili", SqlDbType.NVarChar, "");

@@ -213,17 +213,17 @@ namespace Pump.Otomasyon.Servis
             DataTable dt = DBLocal.GetDataTable("Select * from IrsaliyeFatura");
             foreach (DataRow dr in dt.Rows)
             {
-                IrsaliyeFatura ı = new IrsaliyeFatura();
-                ı.BelgeID = new Guid(dr["BelgeID"].ToString());
-                ı.BelgeSeri = dr["BelgeSeri"].ToString();
-                ı.BelgeNo = dr["BelgeNo"].ToString();
-                ı.BelgeTarihi = Convert.ToDateTime(dr["BelgeTarihi"].ToString());
-                ı.CariID = new Guid(dr["CariID"].ToString());
-                ı.BelgeFiiliSevkTarihi = Convert.ToDateTime(dr["BelgeFiiliTarihi"].ToString());
-                ı.BelgeTurID = (int)dr["BelgeTurID"];
-                ı.BelgeTipiID = (int)dr["BelgeTipID"];
-                ı.STHareketList = st.StokHareketleriList(dr["BelgeID"].ToString());
-                iFList.Add(ı);
+                IrsaliyeFatura i = new IrsaliyeFatura();
+                i.BelgeID = new Guid(dr["BelgeID"].ToString());
+                i.BelgeSeri = dr["BelgeSeri"].ToString();
+                i.BelgeNo = dr["BelgeNo"].ToString();
+                i.BelgeTarihi = Convert.ToDateTime(dr["BelgeTarihi"].ToString());
+                i.CariID = new Guid(dr["CariID"].ToString());
+                i.BelgeFiiliSevkTarihi = Convert.ToDateTime(dr["BelgeFiiliTarihi"].ToString());
+                i.BelgeTurID = (int)dr["BelgeTurID"];
+                i.BelgeTipiID = (int)dr["BelgeTipID"];
+                i.STHareketList = st.StokHareketleriList(dr["BelgeID"].ToString());
+                iFList.Add(i);
             }
             return iFList;
         }
@@ -268,15 +268,15 @@ namespace Pump.Otomasyon.Servis
             }
             foreach (DataRow dr in acikLists)
             {
-                IrsaliyeFatura ı = new IrsaliyeFatura();
-                ı.BelgeID = new Guid(dr["BelgeID"].ToString());
-                ı.BelgeSeri = dr["BelgeSeri"].ToString();
-                ı.BelgeNo = dr["BelgeNo"].ToString();
-                ı.BelgeTarihi = Convert.ToDateTime(dr["BelgeTarihi"].ToString());
-                ı.BelgeTurID = 8;
-                ı.BelgeTipiID = 2;
-                ı.STHareketList = st.StokHareketleriList(dr["BelgeID"].ToString());
-                iFAcikList.Add(ı);
+                IrsaliyeFatura i = new IrsaliyeFatura();
+                i.BelgeID = new Guid(dr["BelgeID"].ToString());
+                i.BelgeSeri = dr["BelgeSeri"].ToString();
+                i.BelgeNo = dr["BelgeNo"].ToString();
+                i.BelgeTarihi = Convert.ToDateTime(dr["BelgeTarihi"].ToString());
+                i.BelgeTurID = 8;
+                i.BelgeTipiID = 2;
+                i.STHareketList = st.StokHareketleriList(dr["BelgeID"].ToString());
+                iFAcikList.Add(i);
             }
             return iFAcikList;
         }

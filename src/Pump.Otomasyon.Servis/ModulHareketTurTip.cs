@@ -24,14 +24,14 @@ namespace Pump.Otomasyon.Servis
         {
             try
             {
-                DataTable dtTurIDx = DBLocal.MyReader("Select TurID From Moduller where ModulAdi='" + SqlMetin(ModulAdi) + "'");
-                string[] dtTurID = dtTurIDx.Rows.Count > 0 ? dtTurIDx.Rows[0]["TurID"].ToString().Split(',') : new string[0];
-                string[] BelgeTurleri = new string[dtTurID.Length];
-                if (dtTurIDx.Rows.Count > 0 && dtTurIDx.Rows[0]["TurID"].ToString().Length > 0)
+                DataTable dtTurID = DBLocal.MyReader("Select TurID From Moduller where ModulAdi='" + SqlMetin(ModulAdi) + "'");
+                string[] turIDler = dtTurID.Rows.Count > 0 ? dtTurID.Rows[0]["TurID"].ToString().Split(',') : new string[0];
+                string[] BelgeTurleri = new string[turIDler.Length];
+                if (dtTurID.Rows.Count > 0 && dtTurID.Rows[0]["TurID"].ToString().Length > 0)
                 {
-                    for (int i = 0; i < dtTurID.Length; i++)
+                    for (int i = 0; i < turIDler.Length; i++)
                     {
-                        DataTable dtBelgeTuru = DBLocal.MyReader("SELECT TurID,TurAdi FROM ModulHareketTurleri where TurID='" + SqlMetin(dtTurID[i]) + "'");
+                        DataTable dtBelgeTuru = DBLocal.MyReader("SELECT TurID,TurAdi FROM ModulHareketTurleri where TurID='" + SqlMetin(turIDler[i]) + "'");
                         BelgeTurleri[i] = dtBelgeTuru.Rows[0]["TurAdi"].ToString();
                     }
                 }
@@ -53,14 +53,14 @@ namespace Pump.Otomasyon.Servis
             DBLocal = new DataBaseConnection();
             try
             {
-                DataTable dtTipIDx = DBLocal.MyReader("Select TipID From ModulHareketTurleri where TurAdi='" + SqlMetin(TurAdi) + "'");
-                string[] dtTipID = dtTipIDx.Rows.Count > 0 ? dtTipIDx.Rows[0]["TipID"].ToString().Split(',') : new string[0];
-                string[] BelgeTipleri = new string[dtTipID.Length];
-                if (dtTipIDx.Rows.Count > 0 && dtTipIDx.Rows[0]["TipID"].ToString().Length > 0)
+                DataTable dtTipID = DBLocal.MyReader("Select TipID From ModulHareketTurleri where TurAdi='" + SqlMetin(TurAdi) + "'");
+                string[] tipIDler = dtTipID.Rows.Count > 0 ? dtTipID.Rows[0]["TipID"].ToString().Split(',') : new string[0];
+                string[] BelgeTipleri = new string[tipIDler.Length];
+                if (dtTipID.Rows.Count > 0 && dtTipID.Rows[0]["TipID"].ToString().Length > 0)
                 {
-                    for (int i = 0; i < dtTipID.Length; i++)
+                    for (int i = 0; i < tipIDler.Length; i++)
                     {
-                        DataTable dtBelgeTipi = DBLocal.MyReader("SELECT TipID,TipAdi FROM ModulHareketTipleri where TipID='" + SqlMetin(dtTipID[i]) + "'");
+                        DataTable dtBelgeTipi = DBLocal.MyReader("SELECT TipID,TipAdi FROM ModulHareketTipleri where TipID='" + SqlMetin(tipIDler[i]) + "'");
                         BelgeTipleri[i] = dtBelgeTipi.Rows[0]["TipAdi"].ToString();
                     }
                 }
@@ -79,16 +79,16 @@ namespace Pump.Otomasyon.Servis
 
         public int BelgeTurIDGetir(string TurAdi)
         {
-            DataTable dtTurIDx = DBLocal.MyReader("SELECT TurID FROM ModulHareketTurleri where TurAdi='" + SqlMetin(TurAdi) + "'");
-            int dtTurID = Convert.ToInt32(dtTurIDx.Rows[0]["TurID"].ToString());
-            return dtTurID;
+            DataTable dtTurID = DBLocal.MyReader("SELECT TurID FROM ModulHareketTurleri where TurAdi='" + SqlMetin(TurAdi) + "'");
+            int turID = Convert.ToInt32(dtTurID.Rows[0]["TurID"].ToString());
+            return turID;
         }
 
         public int BelgeTipIDGetir(string TipAdi)
         {
-            DataTable dtTipIDx = DBLocal.MyReader("SELECT TipID FROM ModulHareketTipleri where TipAdi='" + SqlMetin(TipAdi) + "'");
-            int dtTipID = Convert.ToInt32(dtTipIDx.Rows[0]["TipID"].ToString());
-            return dtTipID;
+            DataTable dtTipID = DBLocal.MyReader("SELECT TipID FROM ModulHareketTipleri where TipAdi='" + SqlMetin(TipAdi) + "'");
+            int tipID = Convert.ToInt32(dtTipID.Rows[0]["TipID"].ToString());
+            return tipID;
         }
 
     }

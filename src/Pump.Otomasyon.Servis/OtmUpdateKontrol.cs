@@ -58,13 +58,13 @@ namespace Pump.Otomasyon.Servis
 
         private int OpenProcessCount(string name)
         {
-            var temp = 0;
+            var sayi = 0;
             foreach (Process process in Process.GetProcesses())
             {
                 if (process.ProcessName.Contains(name))
-                    temp++;
+                    sayi++;
             }
-            return temp;
+            return sayi;
         }
 
         public void KillProcess(string name)

@@ -186,18 +186,18 @@ namespace Pump.Otomasyon.Servis
         }
         public ArrayList KalibrasyonDosyaOkuKaydet(string filename, string probeid)
         {
-            ArrayList kalibrepple = new ArrayList();
+            ArrayList kalibrasyonSatirlari = new ArrayList();
             file = new DosyaIslemleri(filename);
-            kalibrepple = file.DosyaOku();
-            for (int i = 0; i < kalibrepple.Count; i++)
+            kalibrasyonSatirlari = file.DosyaOku();
+            for (int i = 0; i < kalibrasyonSatirlari.Count; i++)
             {
                 SqlParameter[] par = {DBLocal.CreateParameter("@PropID",SqlDbType.NVarChar,probeid),
-                                      DBLocal.CreateParameter("@Yukseklik",SqlDbType.Decimal,Convert.ToDecimal(kalibrepple[i].ToString().Split(' ')[0])),
-                                      DBLocal.CreateParameter("@Litre",SqlDbType.Decimal,Convert.ToDecimal(kalibrepple[i].ToString().Split(' ')[2]))
+                                      DBLocal.CreateParameter("@Yukseklik",SqlDbType.Decimal,Convert.ToDecimal(kalibrasyonSatirlari[i].ToString().Split(' ')[0])),
+                                      DBLocal.CreateParameter("@Litre",SqlDbType.Decimal,Convert.ToDecimal(kalibrasyonSatirlari[i].ToString().Split(' ')[2]))
                                       };
                 DBLocal.SQLCalistir("insert into KalibrasyonTablosu (PropAdres,Yukseklik,Litre,Aktif) values(@PropID,@Yukseklik,@Litre,1)", par);
             }
-            return kalibrepple;
+            return kalibrasyonSatirlari;
         }
         public DataTable TankHareketAktarilan()
         {
@@ -352,14 +352,14 @@ namespace Pump.Otomasyon.Servis
 
         public void TankDolumUpdate(string tankid, int ykodu, decimal ymiktar, byte hareketID, string BelgeID)
         {
-            DataTable hrktidal = DBLocal.GetDataTable("Select HareketID,IsNULL(YakitMiktari,0) as YakitMiktari from TankHareketleri where TankID='" + SqlMetni(tankid) + "' and YakitKodu=" + ykodu + " and HareketTipi=100 and BelgeID='" + SqlMetni(BelgeID) + "'");
-            if (hrktidal.Rows.Count == 0)
+            DataTable HareketBilgi = DBLocal.GetDataTable("Select HareketID,IsNULL(YakitMiktari,0) as YakitMiktari from TankHareketleri where TankID='" + SqlMetni(tankid) + "' and YakitKodu=" + ykodu + " and HareketTipi=100 and BelgeID='" + SqlMetni(BelgeID) + "'");
+            if (HareketBilgi.Rows.Count == 0)
                 return;
             decimal YakitMiktari = 0;
-            YakitMiktari = Convert.ToDecimal(hrktidal.Rows[0]["YakitMiktari"].ToString());
+            YakitMiktari = Convert.ToDecimal(HareketBilgi.Rows[0]["YakitMiktari"].ToString());
             ymiktar -= YakitMiktari;
             SqlParameter[] parAra = { 
-                                       DBLocal.CreateParameter("@HareketID",SqlDbType.UniqueIdentifier,new Guid(hrktidal.Rows[0]["HareketID"].ToString())),
+                                       DBLocal.CreateParameter("@HareketID",SqlDbType.UniqueIdentifier,new Guid(HareketBilgi.Rows[0]["HareketID"].ToString())),
                                        DBLocal.CreateParameter("@TankID",SqlDbType.UniqueIdentifier,new Guid(tankid)),
                                        DBLocal.CreateParameter("@YakitKodu",SqlDbType.Int,ykodu),
                                        DBLocal.CreateParameter("@YakitMiktari",SqlDbType.Decimal,ymiktar),
@@ -372,7 +372,7 @@ namespace Pump.Otomasyon.Servis
                                        DBLocal.CreateParameter("@BelgeID",SqlDbType.UniqueIdentifier,new Guid(BelgeID)),
                                        DBLocal.CreateParameter("@BelgeTipID",SqlDbType.Int,5),
                                        DBLocal.CreateParameter("@BelgeTurID",SqlDbType.Int,8),
-                                       DBLocal.CreateParameter("@KapatanID",SqlDbType.UniqueIdentifier,new Guid(hrktidal.Rows[0]["HareketID"].ToString())),
+                                       DBLocal.CreateParameter("@KapatanID",SqlDbType.UniqueIdentifier,new Guid(HareketBilgi.Rows[0]["HareketID"].ToString())),
                                        DBLocal.CreateParameter("@Kontrol",SqlDbType.TinyInt,0)
                                    };
             DBLocal.SQLCalistir("Insert into KapatanBelgeler (BelgeID,BelgeTipID,BelgeTurID,KapatanID,Kontrol) values(@BelgeID,@BelgeTipID,@BelgeTurID,@KapatanID,@Kontrol)", par);

@@ -28,10 +28,7 @@ namespace Pump.Otomasyon.Servis
         }
 
 
-        Servisler serviss = new Servisler();
-        // servis sinifindan bir tane nesesne uzat bu nesnenin uzerinden kullancan 
-        // servisin icindeki metodu variable serviss=new servisler 
-        // ardindan serviss.methodadi  yaziyorsun;
+        Servisler servisler = new Servisler();
 
         // SQL metni icindeki tek tirnaklari kacirir
         private static string SqlMetni(string deger)
@@ -275,7 +272,7 @@ namespace Pump.Otomasyon.Servis
         public DataTable NakitTeslimatListesi(Guid vHID)
         {
 
-            int hareketTipID = serviss.HareketTipIDFromHareket("Tahsilat", "Nakit");
+            int hareketTipID = servisler.HareketTipIDFromHareket("Tahsilat", "Nakit");
             return DBLocal.MyReader("Select CariHareketID,CariHareketler.CariID,Cariler.CariAdi as Vardiya," +
                                      "CariHareketler.Tarih,Alacak, CariHareketler.Aciklama," +
                                      "Borc,CariHareketler.KullaniciID,Kullanicilar.KullaniciTamAdi,CariHesapID,B.CariAdi as PersonelAdi,KarsiHesapID, Kasalar.KasaAdi,"+
@@ -308,7 +305,7 @@ namespace Pump.Otomasyon.Servis
                                     "inner join POS on POS.PosID=CariHareketler.KarsiHesapID " +
                                     "inner join VardiyaHareketi  on VardiyaHareketi.VardiyaHID=CariHareketler.BelgeID " +
                                     "left outer join Kullanicilar on Kullanicilar.KullaniciID=CariHareketler.KullaniciID " +
-                                    "where BelgeID='" + vHID + "' and HareketTipID=" + serviss.HareketTipIDFromHareket("Tahsilat", "Visa") + "");
+                                    "where BelgeID='" + vHID + "' and HareketTipID=" + servisler.HareketTipIDFromHareket("Tahsilat", "Visa") + "");
         }
 
         // Vardiyanın veresiye listesi raporu
@@ -325,7 +322,7 @@ namespace Pump.Otomasyon.Servis
                                     "inner join VeresiyeFis  on VeresiyeFis.VeresiyeID=CariHareketler.BelgeID " +
                                     "inner join VardiyaHareketi on VardiyaHareketi.VardiyaHID=VeresiyeFis.VardiyaHID " +
                                     "left outer join Kullanicilar on Kullanicilar.KullaniciID=CariHareketler.KullaniciID " +
-                                    "where VeresiyeFis.VardiyaHID='" + vHID + "' and HareketTipID=" + serviss.HareketTipIDFromHareket("Veresiye", "Borç") + "");
+                                    "where VeresiyeFis.VardiyaHID='" + vHID + "' and HareketTipID=" + servisler.HareketTipIDFromHareket("Veresiye", "Borç") + "");
         }
 
         public void VardiyaHKod()
@@ -345,7 +342,7 @@ namespace Pump.Otomasyon.Servis
         {
             DataTable dt;
             decimal toplamTeslimat = 0;
-            if (harekettipid == serviss.HareketTipIDFromHareket("Tahsilat", "Nakit"))
+            if (harekettipid == servisler.HareketTipIDFromHareket("Tahsilat", "Nakit"))
             {
                 dt = DBLocal.MyReader("select Alacak  from CariHareketler where HareketTipID=" + harekettipid + " and BelgeID='" + belgeID + "'");
                 foreach (DataRow dr in dt.Rows)
@@ -354,7 +351,7 @@ namespace Pump.Otomasyon.Servis
 
                 }
             }
-            else if (harekettipid == serviss.HareketTipIDFromHareket("Tahsilat", "Visa"))
+            else if (harekettipid == servisler.HareketTipIDFromHareket("Tahsilat", "Visa"))
             {
                 dt = DBLocal.MyReader("select Alacak  from CariHareketler where HareketTipID=" + harekettipid + " and BelgeID='" + belgeID + "'");
                 foreach (DataRow dr in dt.Rows)
@@ -363,7 +360,7 @@ namespace Pump.Otomasyon.Servis
 
                 }
             }
-            else if (harekettipid == serviss.HareketTipIDFromHareket("Veresiye", "Borç"))
+            else if (harekettipid == servisler.HareketTipIDFromHareket("Veresiye", "Borç"))
             {
                 dt = DBLocal.MyReader("select Borc  from CariHareketler " +
                                      "inner join VeresiyeFis On VeresiyeFis.VeresiyeID=CariHareketler.BelgeID " +
