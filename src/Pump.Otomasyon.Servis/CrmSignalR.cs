@@ -35,7 +35,7 @@ namespace Pump.Otomasyon.Servis {
 					});
 					hubConnectionCrmMessage.Start().Wait();
 					hubConnectionCrmMessage.ConnectionId = DistributorId;
-					var StationAnons = serverHub.Invoke("Publish", "Software|" + StationId + "|Program Açıldı", DistributorId);
+					serverHub.Invoke("Publish", "Software|" + StationId + "|Program Açıldı", DistributorId);
 				}
 			}
 			catch (Exception ex) {
@@ -58,7 +58,7 @@ namespace Pump.Otomasyon.Servis {
 				sonuc.Result.MessageId = messageGuidId;
 				var data = new JavaScriptSerializer().Serialize(sonuc);
 				Thread.Sleep(100);
-				var StationAnons = serverHub.Invoke("Publish", data, DistributorId);
+				serverHub.Invoke("Publish", data, DistributorId);
 			}
 			catch (Exception) {
 			}

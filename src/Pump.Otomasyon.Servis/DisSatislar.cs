@@ -148,7 +148,7 @@ namespace Pump.Otomasyon.Servis
         public void DisSatisDetaylarSil(string HareketID)
         {
             DataBaseConnection DBLocal = new DataBaseConnection();
-            DataTable dt = DBLocal.MyReader("Delete From Yakithareketleri Where HareketID='" + SqlMetni(HareketID) + "'");  
+            DBLocal.MyReader("Delete From Yakithareketleri Where HareketID='" + SqlMetni(HareketID) + "'");  
             DBLocal.MyReader("Delete From KapatanBelgeler Where KapatanID='" + SqlMetni(HareketID) + "'");      
         }        
         #endregion

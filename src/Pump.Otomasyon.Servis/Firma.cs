@@ -220,16 +220,11 @@ namespace Pump.Otomasyon.Servis
              DBLocal.ConnectionOpen();
              SqlParameter[] Parameters = new SqlParameter[1];
              Parameters[0] = DBLocal.CreateParameter("CariID", SqlDbType.UniqueIdentifier, DBLocal.MyScalar("Select CariID from IstasyonCariler where CariKodu=N'" + PersonelKodu.Replace("'", "''") + "'"));
-             int res;
-
-             DialogResult result = new DialogResult();
-
-
-             result = MessageBox.Show("Silmeye devam etmek istiyormusunuz?", "Mesaj", MessageBoxButtons.YesNo);
+             DialogResult result = MessageBox.Show("Silmeye devam etmek istiyormusunuz?", "Mesaj", MessageBoxButtons.YesNo);
 
              if (result == DialogResult.Yes)
              {
-             res = DBLocal.ExecuteStoredPrecodure("[IstasyonDeleteCariById]", Parameters);
+             DBLocal.ExecuteStoredPrecodure("[IstasyonDeleteCariById]", Parameters);
 
              PersonelKodu = "";
              PersonelAdi = "";

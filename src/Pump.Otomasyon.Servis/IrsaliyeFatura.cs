@@ -251,7 +251,7 @@ namespace Pump.Otomasyon.Servis
         {
             List<DataRow> acikLists = new List<DataRow>();
             List<IrsaliyeFatura> iFAcikList = new List<IrsaliyeFatura>();
-            DataTable dt1 = new DataTable();
+            DataTable dt1;
             DataTable dt = DBLocal.MyReader("set dateformat dmy; Select BelgeID from IrsaliyeFatura WHERE BelgeTurID=8 and BelgeTipID=2 and BelgeTarihi between '" + System.DateTime.Now.AddMonths(-2).ToShortDateString() +"' and '" + System.DateTime.Now.ToShortDateString() + "'");
             foreach (DataRow row1 in dt.Rows)
             {

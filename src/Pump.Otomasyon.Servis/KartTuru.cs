@@ -256,8 +256,7 @@ namespace Pump.Otomasyon.Servis
 
         public List<KartTuru> AltDizinBul(int KartTurID)
         {
-            List<KartTuru> ktur = new List<KartTuru>();
-            ktur = AltDizin();
+            List<KartTuru> ktur = AltDizin();
             List<KartTuru> ktur2 = new List<KartTuru>();
             foreach(KartTuru k in ktur)
             {
@@ -271,8 +270,7 @@ namespace Pump.Otomasyon.Servis
 
         public int ReturnKartTurParentID(int KartSeri)
         {
-            int parentid = 0;
-            parentid= Convert.ToInt32(DBLocal.MyScalar("Select isnull(KartTurParentID,0) from KartTurleri where KartTurID=" + KartSeri));
+            int parentid = Convert.ToInt32(DBLocal.MyScalar("Select isnull(KartTurParentID,0) from KartTurleri where KartTurID=" + KartSeri));
             return parentid;
         }
 

@@ -115,7 +115,7 @@ namespace Pump.Otomasyon.Servis
             {
                 beyinTabancaSayisi += Convert.ToInt32(drTabanca.ItemArray[0]);
             }
-            AbuBeyinTabanca[0] = Convert.ToInt32(beyinSayisi);
+            AbuBeyinTabanca[0] = beyinSayisi;
             AbuBeyinTabanca[1] = beyinTabancaSayisi;
             return AbuBeyinTabanca;
         }

@@ -71,7 +71,7 @@ namespace Pump.Otomasyon.Servis
                 pt.IlkEndeks = (decimal)dr.ItemArray[7];
                 pt.SonEndeks = (decimal)dr.ItemArray[8];
                 pt.TasitID = dr.ItemArray[9].ToString();
-                pt.TTS = string.IsNullOrEmpty(dr.ItemArray[10].ToString()) ? (byte)00 : (byte)dr.ItemArray[10];
+                pt.TTS = string.IsNullOrEmpty(dr.ItemArray[10].ToString()) ? (byte)0 : (byte)dr.ItemArray[10];
                 pList.Add(pt);
             }
             return pList;

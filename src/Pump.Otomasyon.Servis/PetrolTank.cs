@@ -186,9 +186,8 @@ namespace Pump.Otomasyon.Servis
         }
         public ArrayList KalibrasyonDosyaOkuKaydet(string filename, string probeid)
         {
-            ArrayList kalibrasyonSatirlari = new ArrayList();
             file = new DosyaIslemleri(filename);
-            kalibrasyonSatirlari = file.DosyaOku();
+            ArrayList kalibrasyonSatirlari = file.DosyaOku();
             for (int i = 0; i < kalibrasyonSatirlari.Count; i++)
             {
                 SqlParameter[] par = {DBLocal.CreateParameter("@PropID",SqlDbType.NVarChar,probeid),
@@ -247,8 +246,7 @@ namespace Pump.Otomasyon.Servis
             DataTable HareketBilgi = DBLocal.GetDataTable("Select HareketID,YakitMiktari,Tarih,ISNULL(BelgeID,'00000000-0000-0000-0000-000000000000') As BelgeID from TankHareketleri where TankID='" + SqlMetni(tankid) + "' and YakitKodu=" + ykodu + " and HareketTipi=100  and Tarih between convert(datetime,'" + DateTime.Now.ToShortDateString() + " 00:00:00.000',103) and convert(datetime,'" + DateTime.Now.ToShortDateString() + " 23:59:59.000',103) order by Tarih desc");
             if (HareketBilgi.Rows.Count == 0)
                 return;
-            decimal YakitMiktar = 0;
-            YakitMiktar = Convert.ToDecimal(HareketBilgi.Rows[0]["YakitMiktari"].ToString());
+            decimal YakitMiktar = Convert.ToDecimal(HareketBilgi.Rows[0]["YakitMiktari"].ToString());
             ymiktar -= YakitMiktar;
             string BelgeID = HareketBilgi.Rows[0]["BelgeID"].ToString();
             SqlParameter[] parAra = {      
@@ -355,8 +353,7 @@ namespace Pump.Otomasyon.Servis
             DataTable HareketBilgi = DBLocal.GetDataTable("Select HareketID,IsNULL(YakitMiktari,0) as YakitMiktari from TankHareketleri where TankID='" + SqlMetni(tankid) + "' and YakitKodu=" + ykodu + " and HareketTipi=100 and BelgeID='" + SqlMetni(BelgeID) + "'");
             if (HareketBilgi.Rows.Count == 0)
                 return;
-            decimal YakitMiktari = 0;
-            YakitMiktari = Convert.ToDecimal(HareketBilgi.Rows[0]["YakitMiktari"].ToString());
+            decimal YakitMiktari = Convert.ToDecimal(HareketBilgi.Rows[0]["YakitMiktari"].ToString());
             ymiktar -= YakitMiktari;
             SqlParameter[] parAra = { 
                                        DBLocal.CreateParameter("@HareketID",SqlDbType.UniqueIdentifier,new Guid(HareketBilgi.Rows[0]["HareketID"].ToString())),
@@ -398,7 +395,7 @@ namespace Pump.Otomasyon.Servis
         public List<string> IrsaliyeFaturaAcik()
         {
             List<string> items = new List<string>();
-            DataTable IrsKapatilan = new DataTable();
+            DataTable IrsKapatilan;
             DataTable Listele = DBLocal.MyReader("set dateformat dmy; Select BelgeID from IrsaliyeFatura WHERE BelgeTurID=8 and BelgeTipID=2 and BelgeTarihi between '" + DateTime.Now.AddMonths(-2).ToShortDateString() + "' and '" + DateTime.Now.ToShortDateString() + "'");
             foreach (DataRow dr in Listele.Rows)
             {
@@ -419,9 +416,8 @@ namespace Pump.Otomasyon.Servis
 
         public string KalibrasyonKontrol(string propadres)
         {
-            DataTable tbl = new DataTable();
             DataBaseConnection db = new DataBaseConnection();
-            tbl = db.MyReader("Select * From KalibrasyonTablosu where PropAdres='" + SqlMetni(propadres) + "'");
+            DataTable tbl = db.MyReader("Select * From KalibrasyonTablosu where PropAdres='" + SqlMetni(propadres) + "'");
             int Dogrulama = tbl.Rows.Count;
             if (Dogrulama == 0)
                 return "yok";
@@ -431,9 +427,8 @@ namespace Pump.Otomasyon.Servis
 
         public string OtomatikKalibrasyon(string propadres, decimal yseviye)
         {
-            DataTable tbl = new DataTable();
             DataBaseConnection db = new DataBaseConnection();
-            tbl = db.MyReader("Select Adres,TankKapasitesi,Ofset,Yukseklik from Tank");
+            DataTable tbl = db.MyReader("Select Adres,TankKapasitesi,Ofset,Yukseklik from Tank");
             string litre = "";
             foreach (DataRow dr in tbl.Rows)
             {
@@ -456,10 +451,10 @@ namespace Pump.Otomasyon.Servis
                     Vu = Pi * I * I / 4.0;
                     U = (Kapasite / 1000.0 - Vf) / Vu;
                     R = I / 2.0;
-                    S = Convert.ToDouble((Convert.ToDouble(yseviye.ToString()) / 1000.0));
+                    S = Convert.ToDouble(yseviye.ToString()) / 1000.0;
                     K = 2 * U * Math.Atan2(1, Math.Sqrt(2 * R / S - 1)) * R * R;
                     E = epsilon / R;
-                    F = E * 3.141592653589793 * (3 * R - S) * S * S / 3.0;
+                    F = E * Math.PI * (3 * R - S) * S * S / 3.0;
                     Vb = U * Math.Sqrt((2 * R - S) * S) * (S - R);
                     litre = ((K + F + Vb) * 1000).ToString("f2");
                 }
@@ -476,7 +471,7 @@ namespace Pump.Otomasyon.Servis
                 {
                     if (dr1["Adres"].ToString() == propadres)
                     {
-                        decimal[] otoSeviye = new decimal[Convert.ToInt32(Convert.ToInt32(dr1["Yukseklik"].ToString().Split(',')[0]) / 10) + 1];
+                        decimal[] otoSeviye = new decimal[Convert.ToInt32(dr1["Yukseklik"].ToString().Split(',')[0]) / 10 + 1];
                         int i = 0;
                         for (int y = 0; y <= Convert.ToDecimal(dr1["Yukseklik"].ToString()); y += 10)
                         {
@@ -519,8 +514,7 @@ namespace Pump.Otomasyon.Servis
 
         public void cmSayacGuncelle(string adres, decimal yukseklik, decimal litre)
         {
-            DataTable tbl = new DataTable();
-            tbl = DBLocal.MyReader("Select * From KalibrasyonTablosu where PropAdres='" + SqlMetni(adres) + "' and Yukseklik=" + Convert.ToInt32(yukseklik) + "");
+            DataTable tbl = DBLocal.MyReader("Select * From KalibrasyonTablosu where PropAdres='" + SqlMetni(adres) + "' and Yukseklik=" + Convert.ToInt32(yukseklik) + "");
 
             SqlParameter[] par = {DBLocal.CreateParameter("@PropAdres",SqlDbType.NVarChar,adres),
                                   DBLocal.CreateParameter("@Yukseklik",SqlDbType.Decimal,yukseklik),
@@ -539,8 +533,7 @@ namespace Pump.Otomasyon.Servis
 
         public void KalibrasyonGuncelle(string adres, int aktif)
         {
-            DataTable tbl = new DataTable();
-            tbl = DBLocal.MyReader("Select * From KalibrasyonTablosu where PropAdres='" + SqlMetni(adres) + "'");
+            DataTable tbl = DBLocal.MyReader("Select * From KalibrasyonTablosu where PropAdres='" + SqlMetni(adres) + "'");
             SqlParameter[] par = { 
                                         DBLocal.CreateParameter("@PropAdres",SqlDbType.NVarChar,tbl.Rows[0]["PropAdres"].ToString()),
                                         DBLocal.CreateParameter("@Yukseklik",SqlDbType.Decimal,tbl.Rows[0]["Yukseklik"].ToString()),

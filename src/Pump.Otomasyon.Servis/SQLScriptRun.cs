@@ -49,14 +49,8 @@ namespace Pump.Otomasyon.Servis
             SqlParameter[] para ={cls.CreateParameter("@SID", SqlDbType.Int,SID)
                                , cls.CreateParameter("@Durum", SqlDbType.Bit,Durum)
                                , cls.CreateParameter("@HataMesaji", SqlDbType.NVarChar,HataMesaji)};
-            int a = cls.ExecuteStoredPrecodure("InsertSQLScriptCalistirmaLog", para);
-
-            if (a == 0)
-            {
-                cls.ConnectionClose();
-            }
-            else
-                cls.ConnectionClose();
+            cls.ExecuteStoredPrecodure("InsertSQLScriptCalistirmaLog", para);
+            cls.ConnectionClose();
         }
         public String SQLScriptExecute(string script)
         {
@@ -81,7 +75,7 @@ namespace Pump.Otomasyon.Servis
                     }
                     catch (Exception exx)
                     {
-                        sonuc = exx.Message.ToString();
+                        sonuc = exx.Message;
                     }
                 }
             }

@@ -214,16 +214,12 @@ namespace Pump.Otomasyon.Servis
         }
         public decimal SatisHareket(string TankID, DateTime TarihBaslangic, DateTime TarihBitis)
         {
-            decimal miktar;
-            miktar = 0;
-            miktar = Convert.ToDecimal(DBLocal.GetDataTable("Select ISNULL(SUM(YakitMiktari),0) as YakitMiktari from YakitHareketleri inner join Tabanca on Tabanca.TabancaID=YakitHareketleri.TabancaID inner join Tank on Tank.TankID=Tabanca.TankID inner join BayiBilgisi on BayiBilgisi.BayiID=YakitHareketleri.BayiID inner join Yakit on Yakit.YakitKodu=YakitHareketleri.YakitKodu where Tabanca.TankID='" + SqlMetin(TankID) + "' and Tarih between CONVERT(datetime,'" + TarihBaslangic.ToString() + "',103) and CONVERT(datetime,'" + TarihBitis.ToString() + "',103)  and (HareketTipi=1 or HareketTipi=14)").Rows[0]["YakitMiktari"]);
+            decimal miktar = Convert.ToDecimal(DBLocal.GetDataTable("Select ISNULL(SUM(YakitMiktari),0) as YakitMiktari from YakitHareketleri inner join Tabanca on Tabanca.TabancaID=YakitHareketleri.TabancaID inner join Tank on Tank.TankID=Tabanca.TankID inner join BayiBilgisi on BayiBilgisi.BayiID=YakitHareketleri.BayiID inner join Yakit on Yakit.YakitKodu=YakitHareketleri.YakitKodu where Tabanca.TankID='" + SqlMetin(TankID) + "' and Tarih between CONVERT(datetime,'" + TarihBaslangic.ToString() + "',103) and CONVERT(datetime,'" + TarihBitis.ToString() + "',103)  and (HareketTipi=1 or HareketTipi=14)").Rows[0]["YakitMiktari"]);
             return miktar;
         }
         public decimal SatisHareket(int YakitKodu, DateTime TarihBaslangic, DateTime TarihBitis)
         {
-            decimal miktar;
-            miktar = 0;
-            miktar = Convert.ToDecimal(DBLocal.GetDataTable("Select ISNULL(SUM(YakitMiktari),0) as YakitMiktari from YakitHareketleri inner join BayiBilgisi on BayiBilgisi.BayiID=YakitHareketleri.BayiID inner join Yakit on Yakit.YakitKodu=YakitHareketleri.YakitKodu where YakitHareketleri.YakitKodu=" + YakitKodu + " and Tarih between CONVERT(datetime,'" + TarihBaslangic.ToString() + "',103) and CONVERT(datetime,'" + TarihBitis.ToString() + "',103)  and (HareketTipi=1 or HareketTipi=14)").Rows[0]["YakitMiktari"]);
+            decimal miktar = Convert.ToDecimal(DBLocal.GetDataTable("Select ISNULL(SUM(YakitMiktari),0) as YakitMiktari from YakitHareketleri inner join BayiBilgisi on BayiBilgisi.BayiID=YakitHareketleri.BayiID inner join Yakit on Yakit.YakitKodu=YakitHareketleri.YakitKodu where YakitHareketleri.YakitKodu=" + YakitKodu + " and Tarih between CONVERT(datetime,'" + TarihBaslangic.ToString() + "',103) and CONVERT(datetime,'" + TarihBitis.ToString() + "',103)  and (HareketTipi=1 or HareketTipi=14)").Rows[0]["YakitMiktari"]);
 
 
             return miktar;

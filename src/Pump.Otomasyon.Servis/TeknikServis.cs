@@ -101,9 +101,8 @@ namespace Pump.Otomasyon.Servis
         }
         public string bayiID()
         {
-            DataTable dt = new DataTable();
-            dt = DBLocal.MyReader("select BayiID from BayiBilgisi");
-            string id = (dt.Rows[0]["BayiID"]).ToString();
+            DataTable dt = DBLocal.MyReader("select BayiID from BayiBilgisi");
+            string id = dt.Rows[0]["BayiID"].ToString();
             return id;
         }
 

@@ -409,7 +409,6 @@ namespace Pump.Otomasyon.Servis
         public void SiradakiVardiyaOlustur(string acikkod)
         {
             DataTable dt = DBLocal.MyReader("Select VardiyaKodu,VardiyaSiraNo from Vardiya where VardiyaKodu!='99' order by VardiyaSiraNo asc");
-            int kod = 0; // 99
             if (dt.Rows.Count < 1)
             {
                 VardiyaOlustur();
@@ -422,13 +421,11 @@ namespace Pump.Otomasyon.Servis
                     {
                         if (i + 1 == dt.Rows.Count)
                         {
-                            kod = Convert.ToInt32(dt.Rows[0]["VardiyaSiraNo"]);// 1
                             string vardiyaKod = dt.Rows[0]["VardiyaKodu"].ToString(); // siradaki
                             VardiyaOlustur(vardiyaKod);
                         }
                         else
                         {
-                            kod = Convert.ToInt32(dt.Rows[i + 1]["VardiyaSiraNo"]);
                             string vardiyaKod = dt.Rows[i + 1]["VardiyaKodu"].ToString(); // siradaki
                             VardiyaOlustur(vardiyaKod);
                             break;
@@ -451,7 +448,6 @@ namespace Pump.Otomasyon.Servis
         public string SiradakiVKod(string acikkod)
         {
             DataTable dt = DBLocal.MyReader("Select VardiyaKodu,VardiyaSiraNo from Vardiya where VardiyaKodu!='99' order by VardiyaSiraNo asc");
-            int kod = 0; // 99
             string vardiyaKod = ""; // siradaki
             if (dt.Rows.Count < 1)
             {
@@ -465,13 +461,11 @@ namespace Pump.Otomasyon.Servis
                     {
                         if (i + 1 == dt.Rows.Count)
                         {
-                            kod = Convert.ToInt32(dt.Rows[0]["VardiyaSiraNo"]);// 1
                             vardiyaKod = dt.Rows[0]["VardiyaKodu"].ToString(); // siradaki
 
                         }
                         else
                         {
-                            kod = Convert.ToInt32(dt.Rows[i + 1]["VardiyaSiraNo"]);
                             vardiyaKod = dt.Rows[i + 1]["VardiyaKodu"].ToString(); // siradaki
                             break;
                         }
@@ -557,7 +551,6 @@ namespace Pump.Otomasyon.Servis
                     listTempRows.Add(dataTable.Rows[0]);
                 }
             }
-            DataRow[] rowsToCopy = new DataRow[listTempRows.Count];
             bulk.Columns.Add("TankAdı");
             bulk.Columns.Add("YakıtAdı");
             bulk.Columns.Add("TankAçılış");
@@ -594,7 +587,6 @@ namespace Pump.Otomasyon.Servis
                     listTempRows.Add(dataTable.Rows[0]);
                 }
             }
-            DataRow[] rowsToCopy = new DataRow[listTempRows.Count];
             bulk.Columns.Add("StokAdı");
             bulk.Columns.Add("TankAçılış");
             bulk.Columns.Add("PompaSatış");
@@ -673,18 +665,18 @@ namespace Pump.Otomasyon.Servis
                     if (arabirimTipi == 1)
                     {
 
-                        result = Convert.ToInt32(DBLocal.GetDataTable("Select * from Beyin").Rows.Count);
+                        result = DBLocal.GetDataTable("Select * from Beyin").Rows.Count;
                     }
 
                     else if (arabirimTipi == 2)
                     {
-                        result = Convert.ToInt32(DBLocal.GetDataTable("Select * from Tabanca").Rows.Count);
+                        result = DBLocal.GetDataTable("Select * from Tabanca").Rows.Count;
                     }
                 }
                 else
                 {
-                    result += Convert.ToInt32(DBLocal.GetDataTable(" Select TabancaID from Tabanca inner join Beyin on Beyin.BeyinID=Tabanca.BeyinID inner Join Arabirim on Arabirim.ArabirimID=Beyin.BeyinArabirimID where Arabirim.ArabirimTipi=2").Rows.Count);
-                    result += Convert.ToInt32(DBLocal.GetDataTable(" Select BeyinID from Beyin  inner Join Arabirim on Arabirim.ArabirimID=Beyin.BeyinArabirimID where Arabirim.ArabirimTipi=1 ").Rows.Count);
+                    result += DBLocal.GetDataTable(" Select TabancaID from Tabanca inner join Beyin on Beyin.BeyinID=Tabanca.BeyinID inner Join Arabirim on Arabirim.ArabirimID=Beyin.BeyinArabirimID where Arabirim.ArabirimTipi=2").Rows.Count;
+                    result += DBLocal.GetDataTable(" Select BeyinID from Beyin  inner Join Arabirim on Arabirim.ArabirimID=Beyin.BeyinArabirimID where Arabirim.ArabirimTipi=1 ").Rows.Count;
                 }
             }
             return result;
@@ -692,9 +684,7 @@ namespace Pump.Otomasyon.Servis
 
         public int TotalTabancaSayısı()
         {
-            int result = 0;
-            result = Convert.ToInt32(DBLocal.GetDataTable("Select * from Tabanca").Rows.Count);
-            return result;
+            return DBLocal.GetDataTable("Select * from Tabanca").Rows.Count;
         }
        
         // Vardiya endeks raporlarını gösteren metodlar

@@ -29,25 +29,21 @@ namespace Pump.Otomasyon.Servis
         public DataTable YakitHareketiGetir(Guid vHID)
         {
            
-             DataTable DT;
-             DT = DBLocal.MyReader("Select CONVERT(nvarchar(50),YakitHareketleri.Tarih,4) AS Tarih,CONVERT(nvarchar(50),YakitHareketleri.Tarih,8) AS Saat,Yakit.YakitAdi,Beyin.PompaNo,Tabanca.TabancaNo,YakitMiktari,YakitHareketleri.YakitBirimFiyati,YakitTutar,YakitHareketleri.Plaka,Cariler.CariAdi as PersonelAdı,Cariler.CariID,OdemeTipi.OdemeTipiAdi from YakitHareketleri inner join Yakit on Yakit.YakitKodu=YakitHareketleri.YakitKodu  left outer join Kartlar on Kartlar.KartSeriNo=YakitHareketleri.PompaciKartNo left outer join Cariler on Cariler.CariID=Kartlar.CariID inner join OdemeTipi on OdemeTipi.OdemeTipiID=YakitHareketleri.OdemeTuru inner join BayiBilgisi on BayiBilgisi.BayiID=YakitHareketleri.BayiID left outer join Tabanca on Tabanca.TabancaID=YakitHareketleri.TabancaID inner join Beyin on Beyin.BeyinID=Tabanca.BeyinID where (YakitHareketleri.HareketTipi=1 or YakitHareketleri.HareketTipi=14) and VardiyaHID='" + vHID + "' order by YakitHareketleri.Tarih,Saat desc");
+             DataTable DT = DBLocal.MyReader("Select CONVERT(nvarchar(50),YakitHareketleri.Tarih,4) AS Tarih,CONVERT(nvarchar(50),YakitHareketleri.Tarih,8) AS Saat,Yakit.YakitAdi,Beyin.PompaNo,Tabanca.TabancaNo,YakitMiktari,YakitHareketleri.YakitBirimFiyati,YakitTutar,YakitHareketleri.Plaka,Cariler.CariAdi as PersonelAdı,Cariler.CariID,OdemeTipi.OdemeTipiAdi from YakitHareketleri inner join Yakit on Yakit.YakitKodu=YakitHareketleri.YakitKodu  left outer join Kartlar on Kartlar.KartSeriNo=YakitHareketleri.PompaciKartNo left outer join Cariler on Cariler.CariID=Kartlar.CariID inner join OdemeTipi on OdemeTipi.OdemeTipiID=YakitHareketleri.OdemeTuru inner join BayiBilgisi on BayiBilgisi.BayiID=YakitHareketleri.BayiID left outer join Tabanca on Tabanca.TabancaID=YakitHareketleri.TabancaID inner join Beyin on Beyin.BeyinID=Tabanca.BeyinID where (YakitHareketleri.HareketTipi=1 or YakitHareketleri.HareketTipi=14) and VardiyaHID='" + vHID + "' order by YakitHareketleri.Tarih,Saat desc");
              return DT ;
         }  
 
         public DataTable YakitHareketiGetir(Guid vHID, bool t)
         {
 
-            DataTable DT;
-            DT = DBLocal.MyReader(" select Yakit.YakitAdi,YakitMiktari,YakitHareketleri.YakitBirimFiyati,YakitTutar,YakitHareketleri.Plaka,Cariler.CariAdi as PersonelAdı,  OdemeTipi.OdemeTipiAdi from YakitHareketleri inner join Yakit on Yakit.YakitKodu=YakitHareketleri.YakitKodu  left outer join Kartlar on Kartlar.KartSeriNo=YakitHareketleri.PompaciKartNo left outer join Cariler on Cariler.CariID=Kartlar.CariID inner join OdemeTipi on OdemeTipi.OdemeTipiID=YakitHareketleri.OdemeTuru inner join BayiBilgisi on BayiBilgisi.BayiID=YakitHareketleri.BayiID where VardiyaHID='" + vHID + "'");
+            DataTable DT = DBLocal.MyReader(" select Yakit.YakitAdi,YakitMiktari,YakitHareketleri.YakitBirimFiyati,YakitTutar,YakitHareketleri.Plaka,Cariler.CariAdi as PersonelAdı,  OdemeTipi.OdemeTipiAdi from YakitHareketleri inner join Yakit on Yakit.YakitKodu=YakitHareketleri.YakitKodu  left outer join Kartlar on Kartlar.KartSeriNo=YakitHareketleri.PompaciKartNo left outer join Cariler on Cariler.CariID=Kartlar.CariID inner join OdemeTipi on OdemeTipi.OdemeTipiID=YakitHareketleri.OdemeTuru inner join BayiBilgisi on BayiBilgisi.BayiID=YakitHareketleri.BayiID where VardiyaHID='" + vHID + "'");
             return DT;
         }  
 
         public decimal PompaSatisToplam(Guid vHID,int odemetipi)
         {
-            decimal toplam;
-            toplam = 0;
-            DataTable DT;
-            DT = DBLocal.MyReader("Select YakitTutar from YakitHareketleri where VardiyaHID='" + vHID + "' and OdemeTuru="+ odemetipi);
+            decimal toplam = 0;
+            DataTable DT = DBLocal.MyReader("Select YakitTutar from YakitHareketleri where VardiyaHID='" + vHID + "' and OdemeTuru="+ odemetipi);
             foreach (DataRow dr in DT.Rows)
             {
                 toplam += Convert.ToDecimal(dr.ItemArray[0]);
@@ -57,10 +53,8 @@ namespace Pump.Otomasyon.Servis
 
         public decimal PompaSatisToplam(string vHID)
         {
-            decimal toplam;
-            toplam = 0;
-            DataTable DT;
-            DT = DBLocal.MyReader("Select YakitTutar from YakitHareketleri where VardiyaHID='" + Temizle(vHID) + "' and (HareketTipi=1 or HareketTipi=14)");
+            decimal toplam = 0;
+            DataTable DT = DBLocal.MyReader("Select YakitTutar from YakitHareketleri where VardiyaHID='" + Temizle(vHID) + "' and (HareketTipi=1 or HareketTipi=14)");
             foreach (DataRow dr in DT.Rows)
             {
                 toplam += Convert.ToDecimal(dr.ItemArray[0]);
@@ -70,10 +64,8 @@ namespace Pump.Otomasyon.Servis
 
         public decimal PompaSatisToplamLitre(Guid vHID)
         {
-            decimal toplamlitre;
-            toplamlitre = 0;
-            DataTable DT;
-            DT = DBLocal.MyReader("Select YakitMiktari from YakitHareketleri where VardiyaHID='" + vHID.ToString() + "' and (HareketTipi=1 or HareketTipi=14)");
+            decimal toplamlitre = 0;
+            DataTable DT = DBLocal.MyReader("Select YakitMiktari from YakitHareketleri where VardiyaHID='" + vHID.ToString() + "' and (HareketTipi=1 or HareketTipi=14)");
             foreach (DataRow dr in DT.Rows)
             {
                 toplamlitre += Convert.ToDecimal(dr.ItemArray[0]);
@@ -83,10 +75,8 @@ namespace Pump.Otomasyon.Servis
 
         public decimal PompaSatisToplamLitre(string vHID)
         {
-            decimal toplamlitre;
-            toplamlitre = 0;
-            DataTable DT;
-            DT = DBLocal.MyReader("Select YakitMiktari from YakitHareketleri where VardiyaHID='" + Temizle(vHID) + "' and (HareketTipi=1 or HareketTipi=14)");
+            decimal toplamlitre = 0;
+            DataTable DT = DBLocal.MyReader("Select YakitMiktari from YakitHareketleri where VardiyaHID='" + Temizle(vHID) + "' and (HareketTipi=1 or HareketTipi=14)");
             foreach (DataRow dr in DT.Rows)
             {
                 toplamlitre += Convert.ToDecimal(dr.ItemArray[0]);
@@ -96,28 +86,24 @@ namespace Pump.Otomasyon.Servis
 
         public DataTable PompaSatislari(Guid vHID,int odemetipi)
         {
-            DataTable DT;
-            DT = DBLocal.MyReader("Select BayiBilgisi.BayiLisansNo,Yakit.YakitAdi,YakitMiktari,YakitHareketleri.YakitBirimFiyati,YakitTutar,YakitHareketleri.Plaka,Cariler.CariAdi as PersonelAdı,Cariler.CariID, OdemeTipi.OdemeTipiAdi,CONVERT(nvarchar(50),YakitHareketleri.Tarih,4) AS Tarih,CONVERT(nvarchar(50),YakitHareketleri.Tarih,8) AS Saat from YakitHareketleri inner join Yakit on Yakit.YakitKodu=YakitHareketleri.YakitKodu  left outer join Kartlar on Kartlar.KartSeriNo=YakitHareketleri.PompaciKartNo left outer join Cariler on Cariler.CariID=Kartlar.CariID inner join OdemeTipi on OdemeTipi.OdemeTipiID=YakitHareketleri.OdemeTuru inner join BayiBilgisi on BayiBilgisi.BayiID=YakitHareketleri.BayiID where VardiyaHID='" + vHID + "' and (HareketTipi=1 or HareketTipi=14) and OdemeTuru=" + odemetipi + "");
+            DataTable DT = DBLocal.MyReader("Select BayiBilgisi.BayiLisansNo,Yakit.YakitAdi,YakitMiktari,YakitHareketleri.YakitBirimFiyati,YakitTutar,YakitHareketleri.Plaka,Cariler.CariAdi as PersonelAdı,Cariler.CariID, OdemeTipi.OdemeTipiAdi,CONVERT(nvarchar(50),YakitHareketleri.Tarih,4) AS Tarih,CONVERT(nvarchar(50),YakitHareketleri.Tarih,8) AS Saat from YakitHareketleri inner join Yakit on Yakit.YakitKodu=YakitHareketleri.YakitKodu  left outer join Kartlar on Kartlar.KartSeriNo=YakitHareketleri.PompaciKartNo left outer join Cariler on Cariler.CariID=Kartlar.CariID inner join OdemeTipi on OdemeTipi.OdemeTipiID=YakitHareketleri.OdemeTuru inner join BayiBilgisi on BayiBilgisi.BayiID=YakitHareketleri.BayiID where VardiyaHID='" + vHID + "' and (HareketTipi=1 or HareketTipi=14) and OdemeTuru=" + odemetipi + "");
             return DT;
         }
         public DataTable VardiyaStokDurumu(string vHID)
         {
-            DataTable DT;
-            DT = DBLocal.MyReader("Select distinct(YakitHareketleri.YakitKodu) as StokKodu ,Yakit.YakitAdi as StokAdi,YakitHareketleri.YakitBirimFiyati as BirimFiyat,SUM(YakitHareketleri.YakitMiktari) as ToplamLitre, SUM(YakitHareketleri.YakitTutar) as ToplamSatis from YakitHareketleri inner join Yakit on Yakit.YakitKodu=YakitHareketleri.YakitKodu  where (HareketTipi=1 or HareketTipi=14) and VardiyaHID='" + Temizle(vHID) + "' group by YakitHareketleri.YakitKodu,Yakit.YakitAdi,YakitHareketleri.YakitBirimFiyati");
+            DataTable DT = DBLocal.MyReader("Select distinct(YakitHareketleri.YakitKodu) as StokKodu ,Yakit.YakitAdi as StokAdi,YakitHareketleri.YakitBirimFiyati as BirimFiyat,SUM(YakitHareketleri.YakitMiktari) as ToplamLitre, SUM(YakitHareketleri.YakitTutar) as ToplamSatis from YakitHareketleri inner join Yakit on Yakit.YakitKodu=YakitHareketleri.YakitKodu  where (HareketTipi=1 or HareketTipi=14) and VardiyaHID='" + Temizle(vHID) + "' group by YakitHareketleri.YakitKodu,Yakit.YakitAdi,YakitHareketleri.YakitBirimFiyati");
             return DT;
         }
 
         public DataTable VardiyaPersonelSatisLari(string vHID)
         {
-            DataTable DT;
-            DT = DBLocal.MyReader("Select Distinct(Cariler.CariAdi) as PersonelAdi,SUM(YakitHareketleri.YakitTutar) as 'ToplamTutar',SUM(YakitHareketleri.YakitMiktari) as 'ToplamLitre' from YakitHareketleri  left outer join Kartlar on Kartlar.KartSeriNo=YakitHareketleri.PompaciKartNo left outer join Cariler on Cariler.CariID=Kartlar.CariID where  (HareketTipi=1 or HareketTipi=14) and VardiyaHID='"+Temizle(vHID)+"' group by Cariler.CariAdi");
+            DataTable DT = DBLocal.MyReader("Select Distinct(Cariler.CariAdi) as PersonelAdi,SUM(YakitHareketleri.YakitTutar) as 'ToplamTutar',SUM(YakitHareketleri.YakitMiktari) as 'ToplamLitre' from YakitHareketleri  left outer join Kartlar on Kartlar.KartSeriNo=YakitHareketleri.PompaciKartNo left outer join Cariler on Cariler.CariID=Kartlar.CariID where  (HareketTipi=1 or HareketTipi=14) and VardiyaHID='"+Temizle(vHID)+"' group by Cariler.CariAdi");
             return DT;
         }
 
         public DataTable BayiBilgisi()
         {
-            DataTable DT;
-            DT = DBLocal.MyReader("select BayiAdi from BayiBilgisi");
+            DataTable DT = DBLocal.MyReader("select BayiAdi from BayiBilgisi");
             return DT;
         }
 
@@ -125,8 +111,7 @@ namespace Pump.Otomasyon.Servis
         {
        
 
-            DataTable DT;
-            DT = DBLocal.MyReader("  select Yakit.YakitAdi, sum(YakitHareketleri.YakitMiktari) as ToplamLitre, sum(YakitHareketleri.YakitTutar) as ToplamTutar,cast((sum(YakitHareketleri.YakitTutar)/sum(YakitHareketleri.YakitMiktari)) as decimal(18,3)) as OrtBirimFiyat from YakitHareketleri inner join Yakit on Yakit.YakitKodu=YakitHareketleri.YakitKodu where (YakitHareketleri.HareketTipi=1 or YakitHareketleri.HareketTipi=14) and VardiyaHID ='" + Temizle(vHID) + "' group by Yakit.YakitAdi");
+            DataTable DT = DBLocal.MyReader("  select Yakit.YakitAdi, sum(YakitHareketleri.YakitMiktari) as ToplamLitre, sum(YakitHareketleri.YakitTutar) as ToplamTutar,cast((sum(YakitHareketleri.YakitTutar)/sum(YakitHareketleri.YakitMiktari)) as decimal(18,3)) as OrtBirimFiyat from YakitHareketleri inner join Yakit on Yakit.YakitKodu=YakitHareketleri.YakitKodu where (YakitHareketleri.HareketTipi=1 or YakitHareketleri.HareketTipi=14) and VardiyaHID ='" + Temizle(vHID) + "' group by Yakit.YakitAdi");
             return DT;
         }
 
