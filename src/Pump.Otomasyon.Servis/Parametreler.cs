@@ -22,9 +22,9 @@ namespace Pump.Otomasyon.Servis
         {
             DBLocal = new DataBaseConnection();
         }
-        public void InsertUpdateFiyatTazele(byte deger1, byte deger2, byte deger3, byte deger4,byte deger5,byte deger6, byte deger7, byte deger8, byte deger9, byte deger10, byte deger11, byte deger12, byte deger13)
+        public void InsertUpdateFiyatTazele(byte fiyatTazele, byte indirimliFiyatGor, byte totalVardiyaAl, byte otoIrsEsleme,byte sifreliVardiya,byte filoAktif, byte otoDolum, byte otoEndeks, byte kablosuz, byte lpgGonderilmesin, byte sifreliRapor, byte kablosuz2, byte vardiyaDosyasi)
         {
-            DBLocal.SelectSQLCalistir("Update Parametreler set FiyatTazele=" + deger1 + ",IndirimliFiyatGor=" + deger2 + ",TotalVardiyaAl=" + deger3 + ",OtoIrsEsleme=" + deger4 + ",SifreliVardiya=" + deger5 + ",FiloAktif="+deger6+",OtoDolum="+deger7+",OtoEndeks="+deger8+",Kablosuz="+deger9+",LpgGonderilmesin="+deger10+",SifreliRapor="+deger11+",Kablosuz2="+deger12+",VardiyaDosyasi="+deger13+"");
+            DBLocal.SelectSQLCalistir("Update Parametreler set FiyatTazele=" + fiyatTazele + ",IndirimliFiyatGor=" + indirimliFiyatGor + ",TotalVardiyaAl=" + totalVardiyaAl + ",OtoIrsEsleme=" + otoIrsEsleme + ",SifreliVardiya=" + sifreliVardiya + ",FiloAktif="+filoAktif+",OtoDolum="+otoDolum+",OtoEndeks="+otoEndeks+",Kablosuz="+kablosuz+",LpgGonderilmesin="+lpgGonderilmesin+",SifreliRapor="+sifreliRapor+",Kablosuz2="+kablosuz2+",VardiyaDosyasi="+vardiyaDosyasi+"");
         }
         public DataTable ParametreleriCek()
         {

@@ -242,18 +242,18 @@ namespace Pump.Otomasyon.Servis
         {
 
             Vardiya v = new Vardiya();
-            List<Vardiya> v1 = v.VardiyaHList();
-            List<Vardiya> v2 = new List<Vardiya>();
-            foreach (var vardiya in v1)
+            List<Vardiya> vardiyalar = v.VardiyaHList();
+            List<Vardiya> bulunanlar = new List<Vardiya>();
+            foreach (var vardiya in vardiyalar)
             {
                 if (vardiya.VardiyaHKodu.Contains(keyword))
                 {
-                    v2.Add(vardiya);
+                    bulunanlar.Add(vardiya);
                 }
 
             }
 
-            return v2;
+            return bulunanlar;
 
         }
 
